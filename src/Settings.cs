@@ -1,0 +1,79 @@
+using System.Collections;
+using System.Collections.Generic;
+using UnityEngine;
+
+public class Settings
+{
+    public enum ScreenSizes
+    {
+        Small,
+        Medium,
+        Full
+    }
+
+    public static bool Sound { get; set; }
+    public static bool Music { get; set; }
+    public static bool Clownshoes { get; set; }
+    public static bool ShowHovers { get; set; }
+    public static ScreenSizes ScreenSize = ScreenSizes.Full;
+
+    /// <summary>
+    /// Used when no settings file exists; Storage saves the result right after.
+    /// </summary>
+    public static void SetDefaults()
+    {
+        Music = true;
+        Sound = true;
+        Clownshoes = false;
+        ShowHovers = false;
+        SetScreen(ScreenSizes.Full);
+    }
+
+    public static void SetScreen(ScreenSizes size)
+    {
+        var res = Screen.currentResolution;
+        // Small targets about a third of the desktop width and Medium about two thirds, in whole
+        // multiples of 320x180.
+        int window = res.width / 3;
+        int half = window;
+        int full = window * 2;
+        int medium = 1;
+        int big = 1;
+        // Keeps the largest multiple that fits; for a 1920-wide display, 640 fits a third (scale
+        // 2) and 1280 fits two thirds (scale 4).
+        for (int i = 1; i < 40; i++)
+        {
+            int size320 = i * 320;
+            if (size320 <= half)
+                medium = i;
+            if (size320 <= full)
+                big = i;
+        }
+        // On 1280-wide displays both sizes are fixed by hand, because a third of 1280 only fits
+        // scale 1.
+        if (res.width == 1280)
+        {
+            medium = 2;
+            big = 3;
+        }
+        int scale = size == ScreenSizes.Medium ? big : medium;
+        int w = size == ScreenSizes.Full ? res.width : 320 * scale;
+        int h = size == ScreenSizes.Full ? res.height : 180 * scale;
+        // Changing the size mode waits a couple of frames after the fullscreen switch, which needs
+        // Player.Current to run the coroutine.
+        if (size == ScreenSize)
+            Screen.SetResolution(w, h, Screen.fullScreen);
+        else
+            Player.Current.StartCoroutine(ChangeResolution(w, h, size));
+    }
+
+    static IEnumerator ChangeResolution(int w, int h, ScreenSizes size)
+    {
+        Screen.fullScreen = size == ScreenSizes.Full;
+        yield return new WaitForEndOfFrame();
+        yield return new WaitForEndOfFrame();
+        Screen.SetResolution(w, h, Screen.fullScreen);
+        // ScreenSize is only updated after the resolution is applied.
+        ScreenSize = size;
+    }
+}
