@@ -164,7 +164,7 @@ public class Atom {
     // Has also matches a child whose value is the given text. This lets unnamed entries in a plain
     // list, such as [a, b], be found by their content.
     return AsList == null ? false :
-      AsList.Any(a => a.name == name || (string)a.value == name);
+      AsList.Any(a => a.name == name || (a.value as string) == name);
   }
 
   /// Returns true if the named atom exists within this atom and has
@@ -430,9 +430,9 @@ public class Atom {
     float i = self.value is int ? (int)self : 0f;
     float f = self.value is float ? (float)self : 0f;
     float d = self.value is double ? (float)self : 0f;
-    var li = self.value is List<int> ? ((List<int>)self) : null;
-    var lf = self.value is List<float> ? ((List<float>)self) : null;
-    var ld = self.value is List<double> ? ((List<double>)self) : null;
+    var li = self.value as List<int>;
+    var lf = self.value as List<float>;
+    var ld = self.value as List<double>;
 
     // A single number fills both axes, for example 5 becomes (5, 5). A one-element list repeats
     // its element the same way, and two or more elements use the first two.
@@ -445,10 +445,10 @@ public class Atom {
                             new Vector2((float)li[0], (float)li[0]) : 
                                 Vector2.zero) :
                         (self.value is List<float> ? (lf.Count >= 2 ?
-                            new Vector2(lf[0], lf[1]) : li.Count >= 1 ? 
+                            new Vector2(lf[0], lf[1]) : lf.Count >= 1 ? 
                                 new Vector2(lf[0], lf[0]) : Vector2.zero ) :
                             (self.value is List<double> ? (ld.Count >= 2 ? 
-                                new Vector2((float)ld[0], (float)ld[1]) : li.Count >= 1 ? 
+                                new Vector2((float)ld[0], (float)ld[1]) : ld.Count >= 1 ? 
                                     new Vector2((float)ld[0], (float)ld[0]) : 
                                         Vector2.zero) : 
                                 Vector2.zero))))));
@@ -460,9 +460,9 @@ public class Atom {
     float i = self.value is int ? (int)self : 0f;
     float f = self.value is float ? (float)self : 0f;
     float d = self.value is double ? (float)self : 0f;
-    var li = self.value is List<int> ? ((List<int>)self) : null;
-    var lf = self.value is List<float> ? ((List<float>)self) : null;
-    var ld = self.value is List<double> ? ((List<double>)self) : null;
+    var li = self.value as List<int>;
+    var lf = self.value as List<float>;
+    var ld = self.value as List<double>;
 
     // Follows the Vector2 rules, with z set to 0 whenever fewer than three elements are given. For
     // example, [3, 4] becomes (3, 4, 0).
@@ -481,14 +481,14 @@ public class Atom {
                             new Vector3(lf[0], lf[1], lf[2]) :
                             (lf.Count >= 2 ?
                                 new Vector3(lf[0], lf[1], 0f) :
-                                    (li.Count >= 1 ? 
+                                    (lf.Count >= 1 ? 
                                         new Vector3(lf[0], lf[0], 0f) :
                                             Vector3.zero))) :
                             (self.value is List<double> ? (ld.Count >= 3 ? 
                                 new Vector3((float)ld[0], (float)ld[1], (float)ld[2]) : 
                                     (ld.Count >= 2 ?
                                         new Vector3((float)ld[0], (float)ld[1], 0f) :
-                                            (li.Count >= 1 ? 
+                                            (ld.Count >= 1 ? 
                                                 new Vector3((float)ld[0], (float)ld[0], 0f) : 
                                                     Vector3.zero))) : 
                                 Vector3.zero))))));

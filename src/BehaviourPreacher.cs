@@ -36,7 +36,7 @@ public class BehaviourPreacher : MonoBehaviour, IHandleEvents {
         // if this object is destroyed at night.
         PutCassetteOnFloor();
 
-        walker.ScriptTurnTo(Directions.Left);
+        walker.TurnTo(Directions.Left);
 
         // At night the preacher is removed unless a scripted sequence holds control, which lets
         // the enlightenment cutscene still place him at night.

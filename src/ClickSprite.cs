@@ -17,8 +17,8 @@ public class ClickSprite : MonoBehaviour {
 	}
 
 	private void Update() {
-		bool hovered = ForceHover || (Cursor.worldHover == gameObject || Cursor.uiHover == gameObject);
-		bool pressed = hovered && ForcePress || Cursor.ButtonDown;
+		bool hovered = ForceHover || (Cursor.worldHover == transform || Cursor.uiHover == transform);
+		bool pressed = hovered && (ForcePress || Cursor.ButtonDown);
 		
 		// Sounds play only on the frame a state turns on, so holding hover or press does not
 		// replay them.

@@ -142,16 +142,8 @@ public class FileWindow : MonoBehaviour, IHandleEvents {
   }
 
   static void ReadDates() {
-    // The order must match the timestamp slots. Index 0 here is auto.sav, but Filename maps index
-    // 5 to auto.
-    var atoms = new Atom[] {
-      Storage.ReadAtom("auto.sav"),
-      Storage.ReadAtom("game1.sav"),
-      Storage.ReadAtom("game2.sav"),
-      Storage.ReadAtom("game3.sav"),
-      Storage.ReadAtom("game4.sav"),
-      Storage.ReadAtom("game5.sav")
-    };
+    var atoms = new Atom[6];
+    for (int i = 0; i < 6; i++) atoms[i] = Storage.ReadAtom(Filename(i) + ".sav");
 
     foreach (var timestamp in timestamps) {
       timestamp.Clear();

@@ -69,7 +69,7 @@ public class LargeItemView : MonoBehaviour
         if (open && scale > 0.8f) scale = 1;
         if (!open && scale < 0.2f) scale = 0;
 
-        var sc = Util.EaseEnds(scale);
+        var sc = Util.EaseEnds(scale, 1);
         transform.localScale = new Vector3(sc, sc, 1);
 
         if (moveRight && !open)

@@ -17,7 +17,7 @@ public class SplashScreen : MonoBehaviour
 		// Settings load first so the sound setting applies before the intro sound plays.
 		Storage.LoadSettings();
 		spriteRenderer = GetComponent<SpriteRenderer>();
-		Cursor.visible = false;
+		UnityEngine.Cursor.visible = false;
 	}
 	
 	private void Start()

@@ -35,7 +35,7 @@ public class TitleScreen : MonoBehaviour
 
 	private void Start()
 	{
-		Cursor.visible = false;
+		UnityEngine.Cursor.visible = false;
 		// Clears state so a new run or continue starts from loaded data only.
 		GameState.Clear();
 		Inventory.Clear();

@@ -1,0 +1,15 @@
+/// <summary>
+/// Facing directions; None means facing toward the camera.
+/// </summary>
+public enum Directions
+{
+    Up,
+    UpRight,
+    Right,
+    DownRight,
+    Down,
+    DownLeft,
+    Left,
+    UpLeft,
+    None
+}

@@ -1,0 +1,10 @@
+/// <summary>
+/// The four playable characters.
+/// </summary>
+public enum Players
+{
+    Dropsy,
+    Eughh,
+    Birdy,
+    Mousy
+}
