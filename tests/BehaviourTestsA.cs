@@ -360,7 +360,7 @@ public class BehaviourTestsA : GameTest
 
     static readonly Vector3 DadAt = new Vector3(40, 60, 0);
 
-    static void DadOutside()
+    internal static void DadOutside()
     {
         Clock.TotalHours = 12;
         Scenes.Room("City Main", null);

@@ -15,7 +15,7 @@ public class BehaviourTestsB : GameTest
     /// <summary>
     /// Registers a room holding what build makes, loads it and runs until it is idle.
     /// </summary>
-    static void Enter(string scene, Action build)
+    internal static void Enter(string scene, Action build)
     {
         Scenes.Room(scene, build);
         Load(scene);
@@ -27,7 +27,7 @@ public class BehaviourTestsB : GameTest
     /// of and 40 below it, and looping "Idle"/"Talk" and one-pass strips: on itself, or when
     /// walking on a "Body" child, with a walker and an animation manager.
     /// </summary>
-    static GameObject Npc<T>(string name, Vector3 position, string[] strips, bool walking, params string[] dialogues)
+    internal static GameObject Npc<T>(string name, Vector3 position, string[] strips, bool walking, params string[] dialogues)
     {
         AnimationStrip[] library = Scenes.Strips(true, "Idle", "Talk").Concat(Scenes.Strips(false, strips ?? new string[0])).ToArray();
         Type[] types = walking ? new[] { typeof(PolyNavAgent), typeof(Walker), typeof(AnimationManager), typeof(T) }
@@ -76,7 +76,7 @@ public class BehaviourTestsB : GameTest
     /// <summary>
     /// Whether the dialogue given to Say has played to its end.
     /// </summary>
-    static bool Heard(string dialogue)
+    internal static bool Heard(string dialogue)
     {
         return Flags.Get("Heard " + dialogue);
     }
@@ -85,7 +85,7 @@ public class BehaviourTestsB : GameTest
     /// Clicks the hotspot holding the action, runs until the walk and the queued steps end, then
     /// two seconds more for the animations and dialogues they left playing.
     /// </summary>
-    static void Use(string action, GameObject hotspot)
+    internal static void Use(string action, GameObject hotspot)
     {
         Cursor.CursorAction = action;
         ClickWorld(hotspot.transform.position);
@@ -96,7 +96,7 @@ public class BehaviourTestsB : GameTest
     /// <summary>
     /// An object with a body playing the strips (one pass each).
     /// </summary>
-    static GameObject Body(string name, Vector3 position, params string[] strips)
+    internal static GameObject Body(string name, Vector3 position, params string[] strips)
     {
         return Scenes.Make(name, null, position, go => go.GetComponent<AnimationController>().Library = Scenes.Strips(false, strips),
             typeof(SpriteRenderer), typeof(AnimationController));
@@ -190,7 +190,7 @@ public class BehaviourTestsB : GameTest
         Assert.True(Achievements.Get("ACH_REGULARCLOWN"));
     }
 
-    static GameObject Church()
+    internal static GameObject Church()
     {
         Scenes.Make("Tape Player", null, new Vector3(-120, 150, 0), go =>
         {
@@ -253,7 +253,7 @@ public class BehaviourTestsB : GameTest
         Assert.True(Inventory.Has("Shutter Key"));
     }
 
-    static GameObject Shaman(params string[] dialogues)
+    internal static GameObject Shaman(params string[] dialogues)
     {
         GameObject shaman = Npc<BehaviourRCVShaman>("Red Clay Shaman", new Vector3(-100, 80, 0),
             new[] { "Scream", "Idle Scared", "Walk Scared", "Hug", "Hug Brother" }, true, dialogues);
