@@ -117,8 +117,7 @@ public static class Scenes
         }
         foreach (AnimationController controller in go.GetComponents<AnimationController>())
         {
-            controller.Library = controller.Library ?? Strips(true, "Idle");
-            controller.Playing = controller.Playing ?? string.Empty;
+            if (controller.Library.Length == 0) controller.Library = Strips(true, "Idle");
         }
         if (setup != null)
         {

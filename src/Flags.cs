@@ -4,12 +4,9 @@
 /// </summary>
 public class Flags : GameState
 {
-    /// <summary>
-    /// A missing flag, or no name at all, reads as false.
-    /// </summary>
     public static bool Get(string name)
     {
-        return name != null && GetFlag(name);
+        return GetFlag(name);
     }
 
     public static void Set(string name, bool value)

@@ -52,7 +52,7 @@ public class CoreRulesTests : GameTest
         Strings.ClownCarScene = "Farm Main";
 
         Assert.True(Flags.Get("HuggedCop") && Flags.Get("Map Farm Main"));
-        Assert.False(Flags.Get("Map Nowhere") || Flags.Get(null));
+        Assert.False(Flags.Get("Map Nowhere"));
         Assert.Equal("Farm Main", GameState.GetString("ClownCarScene"));
         Assert.Equal("", Strings.SleepScene);
 

@@ -204,7 +204,6 @@ public class InteractionTests : GameTest
         SpriteRenderer glow = Scenes.Make<FlagHider>("Glow", null, Vector3.zero, h =>
         {
             h.FlagsMustBeOn = new[] { "Power" };
-            h.FlagsMustBeOff = new string[0];
         }, typeof(SpriteRenderer)).GetComponent<SpriteRenderer>();
         GameObject key = Scenes.Make("Key", null, Vector3.zero, go =>
         {
@@ -243,7 +242,6 @@ public class InteractionTests : GameTest
             var blocker = go.GetComponent<GameFlagBlocker>();
             blocker.gameCondition = "GateOpen";
             blocker.blockIfConditionNotMet = true;
-            blocker.blockedEvents = blocker.blockedActions = blocker.allowedActions = new string[0];
             blocker.allowedEvents = new[] { "SceneStart" };
         }, typeof(Clickable), typeof(GameFlagBlocker), typeof(UseWalkToPoint)));
 
@@ -268,10 +266,8 @@ public class InteractionTests : GameTest
             var clock = go.GetComponent<ClockBlocker>();
             clock.blockDuringNight = true;
             clock.blockedEvents = new[] { "Arrive" };
-            clock.blockedActions = clock.allowedEvents = clock.allowedActions = new string[0];
             var companion = go.GetComponent<CompanionBlocker>();
             companion.eughhIsBlocked = true;
-            companion.blockedEvents = companion.blockedActions = companion.allowedActions = new string[0];
             companion.allowedEvents = new[] { "SceneStart" };
         }, typeof(ClockBlocker), typeof(CompanionBlocker));
 

@@ -180,7 +180,6 @@ public class WorldTests : GameTest
         var point = new Vector3(-100, 40, 0);
         Enter("Sniff Room", () => Scenes.Make<SniffPoint>("Sniff Point", null, point, s =>
         {
-            s.FlagsMustBeOn = s.FlagsMustBeOff = s.BarkerFlagsMustBeOn = s.BarkerFlagsMustBeOff = new string[0];
             s.Barker = true;
         }));
 

@@ -1,6 +1,7 @@
 // Stand-in for Unity's GameObject: components, activation, layer and Find.
 using System;
 using System.Collections.Generic;
+using System.Reflection;
 
 namespace UnityEngine
 {
@@ -100,6 +101,18 @@ namespace UnityEngine
             }
             var component = (Component)Activator.CreateInstance(type, true);
             component.m_GameObject = this;
+            // As Unity's serializer does, a behaviour's public text, array and list fields start empty, not null.
+            if (component is MonoBehaviour)
+            {
+                foreach (FieldInfo field in type.GetFields(BindingFlags.Public | BindingFlags.Instance))
+                {
+                    if (field.IsNotSerialized || field.GetValue(component) != null) continue;
+                    Type t = field.FieldType;
+                    if (t == typeof(string)) field.SetValue(component, "");
+                    else if (t.IsArray) field.SetValue(component, Array.CreateInstance(t.GetElementType(), 0));
+                    else if (t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>)) field.SetValue(component, Activator.CreateInstance(t));
+                }
+            }
             m_Components.Add(component);
             Host.ComponentAdded(component);
             return component;
