@@ -29,29 +29,5 @@ namespace UnityEngine
         /// The corner with the largest coordinates.
         /// </summary>
         public Vector3 max { get { return center + extents; } }
-
-        /// <summary>
-        /// Grows the box to hold the point.
-        /// </summary>
-        public void Encapsulate(Vector3 point)
-        {
-            Vector3 lo = min;
-            Vector3 hi = max;
-            lo = new Vector3(System.Math.Min(lo.x, point.x), System.Math.Min(lo.y, point.y), System.Math.Min(lo.z, point.z));
-            hi = new Vector3(System.Math.Max(hi.x, point.x), System.Math.Max(hi.y, point.y), System.Math.Max(hi.z, point.z));
-            center = (lo + hi) * 0.5f;
-            size = hi - lo;
-        }
-
-        /// <summary>
-        /// Whether the point lies inside the box or on its edge.
-        /// </summary>
-        public bool Contains(Vector3 point)
-        {
-            Vector3 lo = min;
-            Vector3 hi = max;
-            return point.x >= lo.x && point.x <= hi.x && point.y >= lo.y && point.y <= hi.y
-                && point.z >= lo.z && point.z <= hi.z;
-        }
     }
 }

@@ -132,13 +132,9 @@ namespace UnityEngine
     }
 
     /// <summary>
-    /// The handle of a background operation; here every operation is done at once.
+    /// The handle of a background operation.
     /// </summary>
     public class AsyncOperation
     {
-        public bool isDone
-        {
-            get { return true; }
-        }
     }
 }

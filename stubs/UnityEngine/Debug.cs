@@ -13,11 +13,6 @@ namespace UnityEngine
             Console.WriteLine(message);
         }
 
-        public static void LogError(object message)
-        {
-            Console.WriteLine("Error: " + message);
-        }
-
         public static void LogException(Exception exception)
         {
             Console.WriteLine("Exception: " + exception);

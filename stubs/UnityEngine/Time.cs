@@ -26,16 +26,10 @@ namespace UnityEngine
         /// </summary>
         public static float time { get; private set; }
 
-        /// <summary>
-        /// Frames begun since the world was reset.
-        /// </summary>
-        public static int frameCount { get; private set; }
-
         internal static void Advance(float step)
         {
             unscaledDeltaTime = step;
             time += step * timeScale;
-            frameCount++;
         }
 
         internal static void Reset()
@@ -43,7 +37,6 @@ namespace UnityEngine
             timeScale = 1f;
             unscaledDeltaTime = 0f;
             time = 0f;
-            frameCount = 0;
         }
     }
 }

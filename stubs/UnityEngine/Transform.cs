@@ -40,11 +40,6 @@ namespace UnityEngine
             }
         }
 
-        public int childCount
-        {
-            get { return m_Children.Count; }
-        }
-
         public Transform GetChild(int index)
         {
             return m_Children[index];
