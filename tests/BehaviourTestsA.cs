@@ -403,7 +403,6 @@ public class BehaviourTestsA : GameTest
     {
         Scenes.Room("Dropsy Sleeping", () => Point("Dropsy Asleep", Vector3.zero));
         Scenes.Room("Bigtop Shed Interior", () => Animated("Door", null, Vector3.zero, "Robot"));
-        Scenes.Room("Bigtop Living Area", null);
         var exit = new Vector3(140, 60, 0);
         Room("Bigtop Shed", () =>
         {
@@ -414,8 +413,8 @@ public class BehaviourTestsA : GameTest
 
         Use("Click", exit, 60);
 
-        Assert.True(Flags.DadHasShownShed && Flags.OpeningNight && Bed.ShouldWakeUp);
-        Assert.Equal("Bigtop Living Area", Application.loadedLevelName);
+        Assert.True(Flags.DadHasShownShed && Flags.OpeningNight && Flags.DropsyHasWokenUp && !Bed.ShouldWakeUp);
+        Assert.Equal("BigTop Living Area", Application.loadedLevelName);
         Assert.False(SceneBridge.BlockPlacement);
     }
 

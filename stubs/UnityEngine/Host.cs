@@ -2,6 +2,7 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Linq;
 using System.Reflection;
 
 namespace UnityEngine
@@ -22,7 +23,7 @@ namespace UnityEngine
         internal static readonly Dictionary<string, GameObject> Templates = new Dictionary<string, GameObject>();
         internal static readonly Dictionary<string, Object> Placeholders = new Dictionary<string, Object>();
         internal static readonly Dictionary<string, Func<GameObject>> Prefabs = new Dictionary<string, Func<GameObject>>();
-        static readonly Dictionary<string, Action> scenes = new Dictionary<string, Action>();
+        static readonly Dictionary<string, Action> scenes = new Dictionary<string, Action>(StringComparer.OrdinalIgnoreCase);
         static readonly List<MonoBehaviour> behaviours = new List<MonoBehaviour>();
         static readonly List<Coroutine> coroutines = new List<Coroutine>();
         static readonly List<Object> pendingDestroys = new List<Object>();
@@ -287,12 +288,14 @@ namespace UnityEngine
 
         internal static void QueueLoad(string name, bool additive)
         {
-            if (!scenes.ContainsKey(name))
+            // As in Unity, a scene name matches whatever its case; the level then goes by its registered name.
+            string registered = scenes.Keys.FirstOrDefault(key => scenes.Comparer.Equals(key, name));
+            if (registered == null)
             {
                 Debug.Log("Level '" + name + "' couldn't be loaded because it has not been added to the build settings.");
                 return;
             }
-            pendingLoads.Add(new KeyValuePair<string, bool>(name, additive));
+            pendingLoads.Add(new KeyValuePair<string, bool>(registered, additive));
         }
 
         internal static bool LoadPending
