@@ -257,9 +257,9 @@ public class Atom {
         eval = string.Empty;
 
       } else if (letter == '\n' || letter == ',') {
-        // An empty eval adds nothing, so a blank line or a doubled comma never creates an empty
-        // atom.
-        if (!string.IsNullOrEmpty(eval)) {
+        // An empty or whitespace-only eval adds nothing, so a blank line or a doubled comma never
+        // creates an empty atom.
+        if (!string.IsNullOrWhiteSpace(eval)) {
           atom.value = eval.Trim();
           list.Add(atom);
           atom = new Atom();
@@ -287,7 +287,7 @@ public class Atom {
     }
 
     // flush
-    if (!string.IsNullOrEmpty(eval)) {
+    if (!string.IsNullOrWhiteSpace(eval)) {
       atom.value = eval.Trim();
       list.Add(atom);
     }
@@ -425,14 +425,14 @@ public class Atom {
 
   // Coerces your Atom to Vector2
   public static implicit operator Vector2(Atom self) {
-    // These locals are read only for the matching value type. Each is computed before the null
-    // check on self.
-    float i = self.value is int ? (int)self : 0f;
-    float f = self.value is float ? (float)self : 0f;
-    float d = self.value is double ? (float)self : 0f;
-    var li = self.value as List<int>;
-    var lf = self.value as List<float>;
-    var ld = self.value as List<double>;
+    // These locals are read only for the matching value type; a null self gives defaults here, and
+    // zero below.
+    float i = self?.value is int ? (int)self : 0f;
+    float f = self?.value is float ? (float)self : 0f;
+    float d = self?.value is double ? (float)self : 0f;
+    var li = self?.value as List<int>;
+    var lf = self?.value as List<float>;
+    var ld = self?.value as List<double>;
 
     // A single number fills both axes, for example 5 becomes (5, 5). A one-element list repeats
     // its element the same way, and two or more elements use the first two.
@@ -457,12 +457,12 @@ public class Atom {
 
   // Coerces your Atom to Vector3
   public static implicit operator Vector3(Atom self) {
-    float i = self.value is int ? (int)self : 0f;
-    float f = self.value is float ? (float)self : 0f;
-    float d = self.value is double ? (float)self : 0f;
-    var li = self.value as List<int>;
-    var lf = self.value as List<float>;
-    var ld = self.value as List<double>;
+    float i = self?.value is int ? (int)self : 0f;
+    float f = self?.value is float ? (float)self : 0f;
+    float d = self?.value is double ? (float)self : 0f;
+    var li = self?.value as List<int>;
+    var lf = self?.value as List<float>;
+    var ld = self?.value as List<double>;
 
     // Follows the Vector2 rules, with z set to 0 whenever fewer than three elements are given. For
     // example, [3, 4] becomes (3, 4, 0).

@@ -85,9 +85,9 @@ public class CollectItemAnimation : MonoBehaviour
 	public static void AddItem(string transformName, Transform origin)
 	{
         if (GameObject.Find("Item Container") == null) return;
-        // FindChild returns null for an unknown name, and GetComponent on null then throws before
-        // the item check.
-        InventoryItem item = GameObject.Find("Item Container").transform.FindChild(transformName).GetComponent<InventoryItem>();
+        // FindChild returns null for an unknown name, which leaves the item null for the check below.
+        Transform found = GameObject.Find("Item Container").transform.FindChild(transformName);
+        InventoryItem item = found == null ? null : found.GetComponent<InventoryItem>();
 
         if (inst == null) return;
 	    inst.timer = 1f;

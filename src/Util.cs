@@ -65,14 +65,13 @@ public class Util {
     // Returns a nice, wrapped angle from 0-360 from a direction vector
     static public float AngleFromVector(Vector2 vector)
     {
-        // Atan2(x, y) measures from the up axis; adding 180 flips it, so (0, 1) gives 180 and (0,
-        // -1) gives 0 or 360.
-        return Wrap(180 + (180/Mathf.PI) * Mathf.Atan2(vector.x, vector.y), 0, 360f);
+        // Atan2(x, y) measures clockwise from the up axis, so (0, 1) gives 0 and (1, 0) gives 90.
+        return Wrap((180/Mathf.PI) * Mathf.Atan2(vector.x, vector.y), 0, 360f);
     }
 
     static public float AngleFromVector(Vector3 vector)
     {
-        return Wrap(180 + (180/Mathf.PI) * Mathf.Atan2(vector.x, vector.y), 0, 360f);
+        return Wrap((180/Mathf.PI) * Mathf.Atan2(vector.x, vector.y), 0, 360f);
     }
 
     // Constranes value to be from min to max

@@ -459,4 +459,45 @@ public class CoreRulesTests : GameTest
         }
         return digits;
     }
+
+    [Fact]
+    public void LookAtFacesThePoint()
+    {
+        Load(Scenes.FirstRoom);
+        Walker walker = Player.Dropsy.walker;
+        walker.SetDirection(Directions.Up);
+
+        walker.LookAt(walker.transform.position + new Vector3(50, 0, 0));
+        Host.Run(2f);
+
+        Assert.Equal(Directions.Right, walker.direction);
+    }
+
+    [Fact]
+    public void AtomGivesZeroForAMissingVector()
+    {
+        var atom = Atom.Parse("Rooms:[attic, cellar]");
+
+        Assert.Equal(Vector2.zero, (Vector2)atom["nope"]);
+        Assert.Equal(Vector3.zero, (Vector3)atom["nope"]);
+    }
+
+    [Fact]
+    public void AtomWrittenWithANestedListReadsBackTheSame()
+    {
+        var written = Atom.Parse("Map:[Rooms:[attic, cellar]]").AsString();
+
+        Assert.Equal(new List<string> { "attic", "cellar" }, (List<string>)Atom.Parse(written)["Map"]["Rooms"]);
+    }
+
+    [Fact]
+    public void AGrantedItemWithNoObjectStillCountsForAchievements()
+    {
+        Load(Scenes.FirstRoom);
+        for (int i = 0; i < 24; i++) Inventory.Add("Thing " + i, false);
+
+        Inventory.Add("Unlisted Thing");
+
+        Assert.True(Achievements.Get("ACH_TIGHTPANTS"));
+    }
 }
