@@ -312,10 +312,25 @@ public class Cursor : MonoBehaviour {
     Player.Current.walker.WalkTo(worldPosition, Directions.None, null);
   }
 
-  void PopAtCursor(Transform hover, IClickable clickable) {}
-  void BurstAtCursor(Transform hover, IClickable clickable) {}
+  const string PopupPrefab = "Prefabs/System/Action Icon Popup";
 
-  void PuffAtCursor() {}
+  // The icon the cursor shows over the clicked thing: "Hug" while hugging, else its hover animation.
+  static string ClickIcon(IClickable clickable) {
+    return CursorAction == "Hug" ? "Hug" :
+      (clickable != null && !clickable.Disabled ? clickable.CursorHoverAnimation : CursorHovers.Cross).ToString();
+  }
+
+  void PopAtCursor(Transform hover, IClickable clickable) {
+    ActionIconPopup.Create(worldPosition, ClickIcon(clickable), PopupPrefab);
+  }
+  void BurstAtCursor(Transform hover, IClickable clickable) {
+    ActionIconPopup.Create(uiPosition, ClickIcon(clickable), PopupPrefab);
+  }
+
+  // A scene exit puffs "Exit", bare ground "Cross".
+  void PuffAtCursor() {
+    ActionIconPopup.Create(worldPosition, worldHover != null ? "Exit" : "Cross", PopupPrefab);
+  }
 
   void UpdateWobble() {
     // UI hovers pulse only when they are inside the closeup window.

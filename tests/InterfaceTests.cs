@@ -282,6 +282,19 @@ public class InterfaceTests : GameTest
     }
 
     [Fact]
+    public void AClickOnAHotspotPopsItsIconThatSoonGoes()
+    {
+        Load(Scenes.FirstRoom);
+
+        ClickWorld(Scenes.PottyPosition);
+
+        GameObject popup = GameObject.Find("Action Icon Popup(Clone)");
+        Assert.Equal("Hand", popup.GetComponent<AnimationController>().CurrentName);
+        Host.Run(1.5f);
+        Assert.Null(GameObject.Find("Action Icon Popup(Clone)"));
+    }
+
+    [Fact]
     public void ToolbarButtonsSwitchTheCharacterTheCameraFollows()
     {
         Eughh.IsAvailable = true;
