@@ -385,7 +385,7 @@ public static class Scenes
 
     /// <summary>
     /// The interface: "Game Camera" (CameraSystem), "Composite Camera", and "UI Camera" at (0, 5000)
-    /// holding the toolbar, clock, cursor and windows; all kept across scene loads. The toolbar
+    /// holding the toolbar, clock, item mitt, cursor and windows; all kept across scene loads. The toolbar
     /// opens while the cursor is above screen y 996; its buttons BtnDropsy, BtnEughh, BtnBirdy,
     /// BtnMousy, BtnHug, BtnInventory, BtnMap, BtnSettings then stand at UI (-140 + 25 i, 5086).
     /// </summary>
@@ -405,6 +405,11 @@ public static class Scenes
                 }
             }, typeof(Toolbar));
             Make("Clock", t, new Vector3(132, 88, 0), typeof(SpriteRenderer), typeof(Clock));
+            Make<ItemMitt>("Item Mitt", t, new Vector3(140, -104, 0), m =>
+            {
+                m.ItemController = m.GetComponent<AnimationController>();
+                m.ItemController.Library = Strips(true, ItemNames.ToArray());
+            }, typeof(SpriteRenderer), typeof(AnimationController));
             Make("Cursor", t, Vector3.zero, cursor =>
                 Make("Sprite", cursor.transform, Vector3.zero,
                     s => s.GetComponent<AnimationController>().Library = Strips(true, "Cross", "Hand", "Arrow", "Exit", "Hug"),
@@ -484,10 +489,11 @@ public static class Scenes
         Make("Options Window", ui, new Vector3(0, -1000, 100), w =>
         {
             Make("Hovers", w.transform, Vector3.zero);
-            string[] events = { "File", "Quit Game", "Restart Game", "Toggle Sound", "Toggle Music", "Toggle Clownshoes", "Toggle Hovers" };
+            string[] events = { "File", "Quit Game", "Restart Game", "Toggle Sound", "Toggle Music", "Toggle Clownshoes", "Toggle Hovers",
+                "Smallscreen", "Medscreen", "Fullscreen" };
             for (int i = 0; i < events.Length; i++)
             {
-                Button(events[i], w.transform, new Vector3(-90 + 30 * i, 0, 0), new Vector2(24, 24), w, events[i], "");
+                Button(events[i], w.transform, new Vector3(-135 + 30 * i, 0, 0), new Vector2(24, 24), w, events[i], "");
             }
             var options = w.GetComponent<OptionsWindow>();
             options.confirmWindow = Make("Options Confirm", w.transform, new Vector3(0, 0, -10), confirm =>
@@ -519,6 +525,7 @@ public static class Scenes
             Make("Screenshot", w.transform, new Vector3(0, -10, 0), typeof(SpriteRenderer));
             Button("Save", w.transform, new Vector3(-40, -60, 0), new Vector2(32, 16), w, "Save", "");
             Button("Load", w.transform, new Vector3(40, -60, 0), new Vector2(32, 16), w, "Load", "");
+            Button("Fart", w.transform, new Vector3(0, -60, 0), new Vector2(32, 16), w, "Fart", "");
             Make("Confirm Window", w.transform, new Vector3(0, 0, -10), confirm =>
             {
                 Make("Save Icon", confirm.transform, new Vector3(0, 20, 0), typeof(SpriteRenderer));
