@@ -59,12 +59,15 @@ public class Settings
         int scale = size == ScreenSizes.Medium ? big : medium;
         int w = size == ScreenSizes.Full ? res.width : 320 * scale;
         int h = size == ScreenSizes.Full ? res.height : 180 * scale;
-        // Changing the size mode waits a couple of frames after the fullscreen switch, which needs
-        // Player.Current to run the coroutine.
+        // Changing the size mode waits a couple of frames after the fullscreen switch, on
+        // Player.Current; before any character exists it applies at once.
         if (size == ScreenSize)
             Screen.SetResolution(w, h, Screen.fullScreen);
+        else if (Player.Current == null)
+            Screen.SetResolution(w, h, size == ScreenSizes.Full);
         else
             Player.Current.StartCoroutine(ChangeResolution(w, h, size));
+        ScreenSize = size;
     }
 
     static IEnumerator ChangeResolution(int w, int h, ScreenSizes size)
@@ -73,7 +76,5 @@ public class Settings
         yield return new WaitForEndOfFrame();
         yield return new WaitForEndOfFrame();
         Screen.SetResolution(w, h, Screen.fullScreen);
-        // ScreenSize is only updated after the resolution is applied.
-        ScreenSize = size;
     }
 }

@@ -91,6 +91,35 @@ public class InterfaceTests : GameTest
     }
 
     [Fact]
+    public void AScreenSizeChosenInTheOptionsIsSavedAndTheSplashAppliesIt()
+    {
+        Enter(null);
+        ClickToolbar("BtnSettings");
+        ClickOn("Medscreen");
+        Assert.Contains("Medium", File.ReadAllText("Save/settings.cfg"));
+
+        // The program starts again with that settings file.
+        Host.Reset();
+        Settings.ScreenSize = Settings.ScreenSizes.Full;
+        Scenes.RegisterAll();
+        var log = new StringWriter();
+        TextWriter previous = Console.Out;
+        Console.SetOut(log);
+        try
+        {
+            Host.LoadScene("Splash");
+            Host.Run(0.55f);
+        }
+        finally
+        {
+            Console.SetOut(previous);
+        }
+        Assert.True(Screen.width == 1280 && Screen.height == 720 && !Screen.fullScreen);
+        Assert.Equal("logo-1", GameObject.Find("Splash").GetComponent<SpriteRenderer>().sprite.name);
+        Assert.DoesNotContain("Exception", log.ToString());
+    }
+
+    [Fact]
     public void RestartConfirmedInTheOptionsClearsTheGameAndLoadsTheSplash()
     {
         Enter(null);
