@@ -278,6 +278,8 @@ public class InterfaceTests : GameTest
         ClickOn("Pendant");
         Assert.Equal("Pendant", Cursor.CursorAction);
         Assert.False(InventoryWindow.IsOpen);
+        Host.Frame();
+        Assert.Equal("Pendant", GameObject.Find("Item Mitt").GetComponent<ItemMitt>().ItemController.Playing);
         ClickWorld(SpotPosition);
         Assert.True(RunUntilIdle());
 
