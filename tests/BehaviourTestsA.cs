@@ -589,7 +589,8 @@ public class BehaviourTestsA : GameTest
         Mousy.IsAvailable = true;
         Room("Lab Vents", () =>
         {
-            Scenes.Make("Obstacle Vent Grate Hasnt Fallen", null, grate, go => Scenes.Box(go, new Vector2(20, 20)), typeof(PolyNavObstacle));
+            // The blocker closes the vent behind the grate, off Mousy's way through the grate.
+            Scenes.Make("Obstacle Vent Grate Hasnt Fallen", null, grate + new Vector3(0, 40, 0), go => Scenes.Box(go, new Vector2(20, 20)), typeof(PolyNavObstacle));
             Animated("Vent Grate", null, grate, "Shudder,Fall", go => Scenes.Box(go, new Vector2(20, 20)), typeof(BehaviourLabGrate));
         });
         Player.Current = Player.Mousy;

@@ -116,6 +116,40 @@ public class WorldTests : GameTest
     }
 
     [Fact]
+    public void AClickWalksDropsyAroundAnObstacleAndAPointObstaclesWallInIsRefused()
+    {
+        var pen = new Vector3(-100, 120, 0);
+        Collider2D wall = null;
+        Enter("Detour Room", () =>
+        {
+            Func<Vector3, Vector2, Collider2D> block = (at, size) => Scenes.Make<PolyNavObstacle>("Block", null, at,
+                o => Scenes.Box(o.gameObject, size)).GetComponent<Collider2D>();
+            wall = block(new Vector3(60, 50, 0), new Vector2(20, 80));
+            block(pen + new Vector3(0, 30, 0), new Vector2(80, 20));
+            block(pen + new Vector3(0, -30, 0), new Vector2(80, 20));
+            block(pen + new Vector3(30, 0, 0), new Vector2(20, 80));
+            block(pen + new Vector3(-30, 0, 0), new Vector2(20, 80));
+        });
+
+        ClickWorld(new Vector3(120, 40, 0));
+        bool enteredWall = false;
+        Assert.True(Host.RunUntil(() =>
+        {
+            enteredWall |= wall.OverlapPoint(Player.Dropsy.transform.position);
+            return Player.Dropsy.walker.IsStopped();
+        }, 10));
+        Assert.False(enteredWall);
+        Assert.Equal(new Vector3(120, 40, 0), Player.Dropsy.transform.position);
+
+        bool arrived = false;
+        Player.Dropsy.walker.WalkTo(pen, Directions.None, () => arrived = true);
+        Host.Run(2);
+        Assert.Equal(new Vector3(120, 40, 0), Player.Dropsy.transform.position);
+        Assert.True(Player.Dropsy.walker.IsStopped());
+        Assert.False(arrived);
+    }
+
+    [Fact]
     public void EughhMarksTheHydrantAndAHugThereHugsTheGnome()
     {
         Eughh.IsAvailable = true;

@@ -2,7 +2,7 @@
 using UnityEngine;
 
 /// <summary>
-/// Marks its object's collider as ground agents can't walk to while this component is enabled.
+/// Marks its object's collider as ground agents can't walk to or through while this component is enabled.
 /// </summary>
 public class PolyNavObstacle : MonoBehaviour
 {

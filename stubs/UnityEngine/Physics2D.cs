@@ -1,6 +1,8 @@
 // Stand-in for Unity's 2D colliders and Physics2D point queries (no simulation).
 using System;
 
+[assembly: System.Runtime.CompilerServices.InternalsVisibleTo("Plugins")]
+
 namespace UnityEngine
 {
     /// <summary>
