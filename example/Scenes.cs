@@ -385,8 +385,8 @@ public static class Scenes
 
     /// <summary>
     /// The interface: "Game Camera" (CameraSystem), "Composite Camera", and "UI Camera" at (0, 5000)
-    /// holding the toolbar, clock, item mitt, cursor and windows; all kept across scene loads. The toolbar
-    /// opens while the cursor is above screen y 996; its buttons BtnDropsy, BtnEughh, BtnBirdy,
+    /// holding the toolbar, clock, item mitt, cursor and windows; all kept across scene loads. The
+    /// toolbar opens while the cursor is above screen y 996; its buttons BtnDropsy, BtnEughh, BtnBirdy,
     /// BtnMousy, BtnHug, BtnInventory, BtnMap, BtnSettings then stand at UI (-140 + 25 i, 5086).
     /// </summary>
     static void BuildInterface()
