@@ -4,8 +4,8 @@ using System.IO;
 using UnityEngine;
 
 /// <summary>
-/// Loads the title and plays input commands, one a line, from the file named on the command line or
-/// from standard input, at 60 frames a second.
+/// Loads the splash, as the game starts, and plays input commands, one a line, from the file named on the
+/// command line or from standard input, at 60 frames a second.
 /// </summary>
 public static class Program
 {
@@ -14,7 +14,7 @@ public static class Program
     public static void Main(string[] args)
     {
         Scenes.RegisterAll();
-        Host.LoadScene(Scenes.Title);
+        Host.LoadScene("Splash");
         ReportScene();
         TextReader input = args.Length > 0 ? File.OpenText(args[0]) : Console.In;
         string line;
