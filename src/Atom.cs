@@ -50,6 +50,7 @@ public class Atom {
     if (t == typeof(float)) return (float)this;
     if (t == typeof(double)) return (double)this;
     if (t == typeof(string)) return (string)this;
+    if (t == typeof(Atom)) return this;
 
     // else: return usual data
     return (T)this.value;
@@ -274,7 +275,7 @@ public class Atom {
           var nextBrace = text.IndexOf('[', i + 1);
           // When no bracket follows before the next line, the named atom is added with an empty
           // string value.
-          if (nextBrace < 0 || nextNewline < nextBrace) {
+          if (nextBrace < 0 || (nextNewline >= 0 && nextNewline < nextBrace)) {
             atom.value = eval.Trim();
             list.Add(atom);
             atom = new Atom();
@@ -362,12 +363,13 @@ public class Atom {
       text += CountTabs(depth) + (depth >= 0 ? "]" : "");
     } else {
       // otherwise, we have content, so print it, and add an endline
-      text += this.value;
+      text += (string)this;
     }
 
-    // The root drops its last character, the trailing newline. Every nested entry ends with one
+    // The root drops its trailing newline, if it has one. Every nested entry ends with one
     // newline.
-    return depth < 0 ? text.Substring(0, text.Length - 1) : (text + "\n");
+    return depth < 0 ? (text.EndsWith("\n") ? text.Substring(0, text.Length - 1) : text) :
+        (text + "\n");
   }
 
   public string CountTabs(int depth) {
@@ -417,10 +419,11 @@ public class Atom {
   // Coerces your Atom to string
   public static implicit operator string(Atom self) {
     // Lists are written back out in the text format through AsString, so a nested value
-    // round-trips as text.
+    // round-trips as text. A vector's floats are written apart by spaces, as Util writes vectors.
     return self == null ? string.Empty : (self.value is string ?
         (string)self.value :
-            (self.value is List<Atom> ? self.AsString() : self.value.ToString()));
+            (self.value is List<Atom> ? self.AsString() : (self.value is List<float> ?
+                string.Join(" ", (List<float>)self.value) : self.value?.ToString() ?? string.Empty)));
   }
 
   // Coerces your Atom to Vector2

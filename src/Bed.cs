@@ -231,7 +231,7 @@ public class Bed : MonoBehaviour, IHandleEvents
 
         // Birdy is taken out of the party before companions are positioned, so it is not placed at
         // the wake-up slot.
-        if (!Flags.DropsyHasBirdysMom && Flags.TrainedMousy)
+        if (!Flags.DropsyHasBirdysMom && !Flags.BirdyHasRejoined && Flags.TrainedMousy)
         {
             Birdy.IsAvailable = false;
             Player.Birdy.Enabled = false;

@@ -6,6 +6,7 @@ public class BehaviourAntPenthouse : MonoBehaviour {
 	AnimationManager manager;
 	Walker walker;
 	Transform ant, antSit;
+	bool talked;
 
 	void Awake() {
 
@@ -22,10 +23,10 @@ public class BehaviourAntPenthouse : MonoBehaviour {
 
 	void Update() {
 		// Within 100 units to the left, the job offer fires once; after that only within 50 units
-		// does Talk run.
+		// does Talk run, once a visit.
 		if (!Director.BlockControl && Player.Current.transform.position.x < transform.position.x + 100 && !Flags.DropsyHasTakenJob)
 			JobOffer();
-		else if (!Director.BlockControl && Player.Current.transform.position.x < transform.position.x + 50)
+		else if (!Director.BlockControl && !talked && Player.Current.transform.position.x < transform.position.x + 50)
 			Talk();
 	}
 
@@ -33,6 +34,8 @@ public class BehaviourAntPenthouse : MonoBehaviour {
 		if (!Flags.DropsyHasTakenJob)
 			JobOffer();
 		else {
+			// Set first so Update does not talk again once the walk back into range ends.
+			talked = true;
 			Director.Enqueue(
 				Player.Dropsy.walker.ScriptWalkTo(-85, -57, Directions.Left, null),
 				Player.Current.walker.ScriptWalkTo(-85, -57, Directions.Left, null),

@@ -9,7 +9,8 @@ public class BehaviourHydrantBot : MonoBehaviour, IHandleEvents {
     void Start() {
         manager = GetComponentInChildren<AnimationManager>();
         walker = GetComponentInChildren<Walker>();
-		// The snack cake room has no pee or hug points, so hug and pee there use null transforms.
+		// The snack cake room has no pee or hug points, so hug and pee there happen where the player
+		// stands.
 		if (Application.loadedLevelName.ToLower() != "snack cake complex main") {
 			peepoint = GameObject.Find("HydrantBotPeePoint").transform;
 			hugpoint = GameObject.Find("HydrantBotHugPoint").transform;
@@ -57,7 +58,7 @@ public class BehaviourHydrantBot : MonoBehaviour, IHandleEvents {
 
 	void Hug() {
 		Director.Enqueue(
-			Player.Dropsy.walker.ScriptWalkTo(hugpoint.position.x, hugpoint.position.y, Directions.Left, () => {
+			Player.Dropsy.walker.ScriptWalkTo(hugpoint != null ? hugpoint : Player.Dropsy.transform, Directions.Left, () => {
 				Player.Dropsy.manager.PlayCustom("Hug Success Low");
 				Flags.HuggedHydrantBot = true;
 			})
@@ -66,7 +67,7 @@ public class BehaviourHydrantBot : MonoBehaviour, IHandleEvents {
 
 	void Pee() {
 		Director.Enqueue(
-			Player.Eughh.walker.ScriptWalkTo(peepoint.position.x, peepoint.position.y, Directions.Left, () => {
+			Player.Eughh.walker.ScriptWalkTo(peepoint != null ? peepoint : Player.Eughh.transform, Directions.Left, () => {
 				Player.Eughh.manager.PlayCustom("Pee");
 				// The flag name carries the current scene, so each room's hydrant is marked on its
 				// own.

@@ -47,6 +47,7 @@ public class CutsceneArriveJunkyard : MonoBehaviour
             // After the rescue the gate is left open and the motorcycle waits without its trailer
             // for the ride home.
             Flags.JunkyardGateOpen = true;
+            gateSprite.localPosition = gateOpenPosition;
             motorcycle.transform.position = new Vector3(240, -55, 1);
             motorcycleController.flipped = false;
             motorcycleController.Play("Idle No Trailer");

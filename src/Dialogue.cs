@@ -63,8 +63,8 @@ public class Dialogue : MonoBehaviour, IHandleEvents
 		if (this.dialoguePoint == null)
 		{
 			this.dialoguePoint = new GameObject("DialoguePoint").transform;
-			this.dialoguePoint.localPosition = Vector3.zero;
 			this.dialoguePoint.parent = transform;
+			this.dialoguePoint.localPosition = Vector3.zero;
 		}
         
         var pointRenderer = dialoguePoint.GetComponent<Renderer>();
@@ -161,13 +161,13 @@ public class Dialogue : MonoBehaviour, IHandleEvents
 		{
 			// 64-wide cels count as 48 so icons overlap slightly; the row is centred on the
 			// dialogue point.
-			width += (loop.Cel.rect.width == 64f) ? 48f : loop.Cel.rect.width;
+			width += loop.Cel == null ? 0f : (loop.Cel.rect.width == 64f) ? 48f : loop.Cel.rect.width;
 		}
 		Vector3 zero = Vector3.zero;
 		zero.x -= width / 2f;
 		foreach (SpriteLoop loop2 in this.iconSprites)
 		{
-			Rect rect = loop2.Cel.rect;
+			Rect rect = loop2.Cel == null ? new Rect() : loop2.Cel.rect;
 			float num2 = (rect.width == 64f) ? 48f : rect.width;
 			zero.x += num2 * 0.5f;
 			// Half-pixel offset after truncation keeps the sprites aligned to the pixel grid.

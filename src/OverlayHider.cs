@@ -1,3 +1,4 @@
+using System.Linq;
 using UnityEngine;
 
 /// <summary>
@@ -16,12 +17,13 @@ public class OverlayHider : MonoBehaviour {
 	// Update is called once per frame
 	void Update () {
         spriteRenderer.enabled = !unhide;
-        // Viewhole is shown only while the player is inside a collider; several hiders each write
-        // it every frame.
-        if (Viewhole.spriteRenderer!=null) Viewhole.spriteRenderer.enabled = false;
+        // Viewhole is shown only while the player is inside a collider of any hider; several hiders
+        // each write it every frame, all the same answer, whatever their update order.
+        if (Viewhole.spriteRenderer!=null) Viewhole.spriteRenderer.enabled = Player.Current != null &&
+            FindObjectsOfType<OverlayHider>().Any(h => h.colliders.Any(c => c.OverlapPoint(Player.Current.transform.position)));
         foreach (var c in colliders)
         {
-            if (c.OverlapPoint(Player.Current.transform.position))
+            if (Player.Current != null && c.OverlapPoint(Player.Current.transform.position))
             {
                 spriteRenderer.enabled = unhide;
                 if (Viewhole.spriteRenderer != null) Viewhole.spriteRenderer.enabled = true;

@@ -18,10 +18,10 @@ public class Phrase : MonoBehaviour
 	public double DisplayTime = 3;
 	public double PaddingTime = 0.5;
     /// <summary>
-    /// True only while playing and between zero and DisplayTime; the padding time after that counts
-    /// as hidden, so the icons shrink before the phrase ends.
+    /// True only while playing and between zero and DisplayTime, or all the while a ManualPlay phrase
+    /// plays; the padding time after that counts as hidden, so the icons shrink before the phrase ends.
     /// </summary>
-    bool IsDisplayed { get { return IsPlaying && activeTimer > 0 && activeTimer < DisplayTime; } }
+    bool IsDisplayed { get { return IsPlaying && (ManualPlay || activeTimer > 0 && activeTimer < DisplayTime); } }
 	Transform iconTag, iconBubble;
 	SpriteRenderer tagRenderer, bubbleRenderer;
     /// <summary>

@@ -14,7 +14,7 @@ public class Viewhole : MonoBehaviour
 	
 	private void Update()
 	{
-		// Requires a current player every frame; it is null during scene changes.
-		transform.position = new Vector3(Player.Current.transform.position.x, Player.Current.transform.position.y, -600f);
+		// Stays where it is while there is no current player, as during scene changes.
+		if (Player.Current != null) transform.position = new Vector3(Player.Current.transform.position.x, Player.Current.transform.position.y, -600f);
 	}
 }

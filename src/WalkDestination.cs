@@ -16,9 +16,9 @@ public class WalkDestination : MonoBehaviour {
 
   // Update is called once per frame
   void Update () {
-    // Player.Current is cleared during scene loads, so this throws if Enabled is set while there
-    // is no current player.
-    if (Enabled && Player.Current.walker.State == Walker.States.Walking) {
+    // Player.Current is cleared during scene loads; the marker is parked while there is no current
+    // player.
+    if (Enabled && Player.Current != null && Player.Current.walker.State == Walker.States.Walking) {
       transform.position = new Vector3(
                                        Player.Current.walker.ActualDestination.x, Player.Current.walker.ActualDestination.y, transform.position.z);
     } else {

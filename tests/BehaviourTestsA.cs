@@ -178,6 +178,9 @@ public class BehaviourTestsA : GameTest
         Assert.True(Host.RunUntil(() => MapShows("Megacircus Marker"), 20));
         Assert.Equal(new Vector3(-85, -57, 0), DropsyAt);
         Assert.False(Flags.HuggedAnt);
+        WorldMap.Hide();
+        Host.Run(10);
+        Assert.False(WorldMap.IsOpen);
     }
 
     [Fact]
@@ -568,6 +571,13 @@ public class BehaviourTestsA : GameTest
         Load("Farm North");
         Host.Frame();
         Assert.Null(GameObject.Find("Hydrant Bot"));
+
+        // The snack cake room has no hug point: Dropsy hugs where he stands.
+        RoomProperties.CurrentSceneName = "Road Farm East";
+        Room("Snack Cake Complex Main", () => Npc("Hydrant Bot", At, "", "", null, typeof(BehaviourHydrantBot)));
+        GameObject.Find("Hydrant Bot").GetComponent<BehaviourHydrantBot>().HandleEvent("Arrive", "Hug");
+        Assert.True(RunUntilIdle());
+        Assert.True(Flags.HuggedHydrantBot);
     }
 
     [Fact]

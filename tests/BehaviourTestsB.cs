@@ -553,6 +553,7 @@ public class BehaviourTestsB : GameTest
         Scenes.Room("City Main", null);
         Enter("Junkyard Outside", Junkyard);
         Assert.Null(GameObject.Find("Exit to Desert Road"));
+        Assert.Equal(new Vector3(-5, 110, 0), GameObject.Find("Gate Sprite").transform.localPosition);
 
         Player.Dropsy.walker.WalkTo(200, 20);
         Assert.True(RunUntilIdle(90));

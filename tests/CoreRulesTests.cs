@@ -22,6 +22,12 @@ public class CoreRulesTests : GameTest
         Assert.True(atom["Inventory"].Has("Banana"));
         Assert.Null(atom["Missing"]);
         Assert.Equal(SaveText, atom.AsString());
+
+        // A list on the last line, with no newline after it, belongs to the name before it.
+        var flags = (Dictionary<string, Atom>)Atom.Parse("Flags:\n[HuggedCop:true]")["Flags"];
+        Assert.True((bool)flags["HuggedCop"]);
+        Assert.Equal("", new Atom(new List<Atom>()).AsString());
+        Assert.False((bool)new Atom());
     }
 
     [Fact]
@@ -29,6 +35,7 @@ public class CoreRulesTests : GameTest
     {
         Assert.Equal(new Vector3(1, 2, 3), (Vector3)new Atom(new Vector3(1, 2, 3)));
         Assert.Equal(new Vector2(4, 5), (Vector2)new Atom(new Vector2(4, 5)));
+        Assert.Equal("At:4 5", new Atom(new List<Atom> { new Atom("At", new Vector2(4, 5)) }).AsString());
     }
 
     [Fact]
@@ -211,22 +218,6 @@ public class CoreRulesTests : GameTest
         Assert.Contains("no animation named 'Missing'", Assert.Throws<Exception>(() => anim.Play("Missing")).Message);
         anim.Play("Empty");
         Assert.Contains("'Empty' on object named 'Sign' has no cels", FrameLog());
-    }
-
-    static string FrameLog()
-    {
-        var log = new StringWriter();
-        TextWriter previous = Console.Out;
-        Console.SetOut(log);
-        try
-        {
-            Host.Frame();
-        }
-        finally
-        {
-            Console.SetOut(previous);
-        }
-        return log.ToString();
     }
 
     [Fact]

@@ -121,6 +121,25 @@ public abstract class GameTest : IDisposable
     }
 
     /// <summary>
+    /// Runs one frame and returns what it wrote to standard output (Debug.Log, exceptions).
+    /// </summary>
+    protected static string FrameLog()
+    {
+        var log = new StringWriter();
+        TextWriter previous = Console.Out;
+        Console.SetOut(log);
+        try
+        {
+            Host.Frame();
+        }
+        finally
+        {
+            Console.SetOut(previous);
+        }
+        return log.ToString();
+    }
+
+    /// <summary>
     /// Loads a registered scene at once and runs one frame (its Start).
     /// </summary>
     protected static void Load(string scene)

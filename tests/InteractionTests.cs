@@ -90,6 +90,18 @@ public class InteractionTests : GameTest
     }
 
     [Fact]
+    public void AnOldDialogueKeepsItsIconsAtItsObjectAndShrunkUntilPlayedEvenWithAnEmptyLoop()
+    {
+        var loop = new SpriteLoop { cels = new Sprite[0] };
+        GameObject speaker = Scenes.Make("Speaker", null, new Vector3(50, 60, 0), go =>
+            go.GetComponent<Dialogue>().iconSprites = new[] { loop }, typeof(Dialogue));
+
+        Host.Frame();
+        Assert.Equal(new Vector3(50, 60, 0), speaker.transform.FindChild("DialoguePoint").position);
+        Assert.Equal(Vector3.zero, loop.transform.localScale);
+    }
+
+    [Fact]
     public void FindTakesTheNamedDialogueElseMakesOneFromAChildPhraseElseNull()
     {
         GameObject speaker = Scenes.Make("Speaker", null, Vector3.zero, go =>
@@ -123,6 +135,7 @@ public class InteractionTests : GameTest
 
         Host.Run(2);
         Assert.True(idle.IsPlaying && idle.ManualPlay);
+        Assert.True(idle.transform.FindChild("Icon Tag").GetComponent<SpriteRenderer>().enabled);
         Assert.False(joke.IsPlaying);
         Flags.Set("Chatty", true);
         Assert.True(Host.RunUntil(() => joke.IsPlaying, 1.2f));
@@ -352,5 +365,21 @@ public class InteractionTests : GameTest
         Assert.True(roof.activeSelf && hole.enabled);
         Assert.False(overlay.enabled);
         Assert.Equal(new Vector3(-100, 40, -600), hole.transform.position);
+
+        // A later hider whose colliders are elsewhere leaves the viewhole shown.
+        Scenes.Make<OverlayHider>("Far Overlay", null, Vector3.zero, o => o.colliders = new[]
+            { Scenes.Make<RegionEnabler>("Yard", null, new Vector3(200, 40, 0), r => Scenes.Box(r.gameObject, new Vector2(40, 40))).Collider },
+            typeof(SpriteRenderer));
+        Host.Frame();
+        Assert.True(hole.enabled);
+
+        // While no player is current, as during a scene change, the viewhole, hiders and walk
+        // marker run their frame without faults.
+        WalkDestination.Enabled = true;
+        Player.Current = null;
+        string log = FrameLog();
+        Assert.DoesNotContain("at Viewhole", log);
+        Assert.DoesNotContain("at OverlayHider", log);
+        Assert.DoesNotContain("at WalkDestination", log);
     }
 }

@@ -316,6 +316,8 @@ public class WorldTests : GameTest
         Assert.False(SleepClockWindow.IsOpen);
 
         Flags.DadGoneToWork = true;
+        // Birdy has come back from the mine, so waking up keeps Birdy in the party.
+        Flags.TrainedMousy = Flags.BirdyHasRejoined = Birdy.IsAvailable = true;
         ClickWorld(Scenes.BedPosition);
         Assert.True(RunUntilIdle());
         Assert.True(SleepClockWindow.IsOpen);
@@ -327,6 +329,7 @@ public class WorldTests : GameTest
         Assert.Equal(28, Clock.TotalHours);
         Assert.Equal(TimeOfDay.Dawn, Clock.CurrentTime);
         Assert.Equal(Scenes.BedPosition + new Vector3(0, -20, 0), Player.Dropsy.transform.position);
+        Assert.True(Birdy.IsAvailable && Player.Birdy.gameObject.activeSelf);
     }
 
     [Fact]

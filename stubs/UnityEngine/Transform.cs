@@ -20,7 +20,7 @@ namespace UnityEngine
         }
 
         /// <summary>
-        /// The parent, or null for a root. Setting it keeps localPosition.
+        /// The parent, or null for a root. Setting it keeps the world position, as in Unity.
         /// </summary>
         public Transform parent
         {
@@ -33,9 +33,11 @@ namespace UnityEngine
                     if (ReferenceEquals(t, this)) return;
                 }
                 bool before = gameObject.activeInHierarchy;
+                Vector3 world = position;
                 if ((object)m_Parent != null) m_Parent.m_Children.Remove(this);
                 m_Parent = value;
                 if ((object)value != null) value.m_Children.Add(this);
+                position = world;
                 if (gameObject.activeInHierarchy != before) Host.ActiveChanged(gameObject);
             }
         }
