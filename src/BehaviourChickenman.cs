@@ -29,9 +29,9 @@ public class BehaviourChickenman : MonoBehaviour, IHandleEvents {
         if (Flags.BirdmanDitchedMask) {
             manager.WalkingAnimation = "Storm";
         }
-        // Fires only when control is free, so the argument cutscene starts once rather than every
-        // frame while it plays.
-        if (Flags.BirdmanGoneToArgue && !Flags.BirdmanDitchedMask && Application.loadedLevelName == "City Costume Shop" && !Director.BlockControl) {
+        // Fires only when control is free and before the argument, so the argument cutscene starts
+        // once rather than every frame while it plays, or again on a later visit.
+        if (Flags.BirdmanGoneToArgue && !Flags.BirdmanArgued && !Flags.BirdmanDitchedMask && Application.loadedLevelName == "City Costume Shop" && !Director.BlockControl) {
             GetYelledAt();
         }
     }

@@ -154,7 +154,8 @@ public class Clock : MonoBehaviour
     public static void SkipBackwardTo(TimeOfDay time)
     {
         if (time == TimeOfDay.None) return;
-        while (CurrentTime != time) TotalHours--;
+        // Stops at the first hour of the game, as there is no earlier time to go back to.
+        while (CurrentTime != time && TotalHours > 0) TotalHours--;
     }
 
     public static void AddHours(int amount)

@@ -92,7 +92,12 @@ public class SceneBridge : MonoBehaviour, IHandleEvents
 			// Autosave above runs for any event once onEvent is set, even when this type and
 			// action do not match.
 			if (type == onEvent && withAction == action)
-				Player.Current.walker.WalkTo(walkoff.transform.position, Directions.None, new System.Action(ChangeToTargetScene));
+			{
+				if (walkoff == null)
+					ChangeToTargetScene();
+				else
+					Player.Current.walker.WalkTo(walkoff.transform.position, Directions.None, new System.Action(ChangeToTargetScene));
+			}
 		}
 		else if (!Director.BlockControl && type == "Click" && walkoff != null)
 		{
@@ -229,11 +234,12 @@ public class SceneBridge : MonoBehaviour, IHandleEvents
 					p == Player.Eughh ? Eughh.IsAvailable :
 					p == Player.Mousy ? Mousy.IsAvailable :
 					p == Player.Birdy ? Birdy.IsAvailable : false;
-				if (available)
+				if (available && p != null)
 				{
 					p.transform.position = position;
-					// Assumes a walk-to point exists whenever a companion is available.
-					p.walker.WalkTo(walkto.transform.position, entryFacing, null);
+					// Walks in only where a walk-to point exists, as the current player does.
+					if (walkto != null)
+						p.walker.WalkTo(walkto.transform.position, entryFacing, null);
 				}
 			}
 		}
@@ -242,6 +248,9 @@ public class SceneBridge : MonoBehaviour, IHandleEvents
 			string levelName = Application.loadedLevelName.ToLower();
 			foreach (Player p in all)
 			{
+				// A character with no object in this scene is passed over.
+				if (p == null)
+					continue;
 				// Players whose recorded scene is this one, compared case-insensitively, return to
 				// their saved positions; everyone else except the current player is disabled.
 				if (GameState.Scenes[p.PlayerType].ToLower() == levelName && p != Player.Current)

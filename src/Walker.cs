@@ -169,6 +169,8 @@ public class Walker : MonoBehaviour
 
         state = States.Walking;
         targetDirection = facing;
+        // A path left from an earlier Follow is dropped, so the walk ends at this point.
+        path = null;
 
         SetDestination(new Vector2(x, y));
 
@@ -195,10 +197,17 @@ public class Walker : MonoBehaviour
     void SetDestination(Vector2 dest)
     {
         // A destination less than one unit away is treated as reached at once, so the walker goes
-        // straight to turning and the agent is not asked to path.
+        // on to the next queued point, or straight to turning, and the agent is not asked to path.
         if (Vector2.Distance(new Vector2(transform.position.x, transform.position.y), dest) < 1f)
         {
-            state = States.Turning;
+            if (path != null && path.Count > 0)
+            {
+                SetDestination(path.Dequeue());
+            }
+            else
+            {
+                state = States.Turning;
+            }
         }
         else
         {

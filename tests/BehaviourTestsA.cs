@@ -256,6 +256,8 @@ public class BehaviourTestsA : GameTest
         Assert.True(RunUntilIdle());
         Assert.True(Flags.BirdmanArgued);
         Assert.Null(GameObject.Find("Birdman"));
+        Load("City Costume Shop");
+        Assert.False(Director.BlockControl);
 
         Load("City North");
         Use("Hug", At);

@@ -264,6 +264,9 @@ public class CoreRulesTests : GameTest
         Assert.Equal(24 + 7, Clock.TotalHours);
         Clock.SkipBackwardTo(TimeOfDay.Dusk);
         Assert.Equal(20, Clock.TotalHours);
+        Clock.TotalHours = 2;
+        Clock.SkipBackwardTo(TimeOfDay.Dusk);
+        Assert.Equal(0, Clock.TotalHours);
     }
 
     [Fact]

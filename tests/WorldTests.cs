@@ -72,6 +72,27 @@ public class WorldTests : GameTest
     }
 
     [Fact]
+    public void WalkerFollowsEachPointOfAPathUntilANewWalkTakesOver()
+    {
+        Enter("Walk Room", null);
+        Walker walker = Player.Dropsy.walker;
+        Vector3 start = Scenes.DropsyStart;
+        bool arrived = false;
+
+        // A first point already within a unit is passed over, not taken for the end.
+        walker.Follow(new Vector2[] { start + new Vector3(0.5f, 0, 0), start + new Vector3(60, 0, 0) }, Directions.None, () => arrived = true);
+        Assert.True(Host.RunUntil(() => arrived, 5));
+        Assert.Equal(start + new Vector3(60, 0, 0), Player.Dropsy.transform.position);
+
+        walker.Follow(new Vector2[] { start, start + new Vector3(0, 60, 0) });
+        Host.Run(0.2f);
+        walker.WalkTo(start + new Vector3(60, 30, 0));
+        Assert.True(Host.RunUntil(walker.IsStopped, 5));
+        Host.Run(1);
+        Assert.Equal(start + new Vector3(60, 30, 0), Player.Dropsy.transform.position);
+    }
+
+    [Fact]
     public void ObstaclesBlockOnlyTheChosenCharacterAndTheGateOpensUnderThePlayer()
     {
         Eughh.IsAvailable = true;
@@ -227,6 +248,50 @@ public class WorldTests : GameTest
         Assert.True(Player.Eughh.shouldFollow);
         Assert.True(Host.RunUntil(() => Player.Eughh.walker.IsStopped() &&
             Vector3.Distance(Player.Eughh.transform.position, Player.Dropsy.transform.position) <= 40, 10));
+    }
+
+    [Fact]
+    public void BridgesPlaceArrivalsAndChangeSceneWithoutTheirOptionalPointsOrCharacters()
+    {
+        Eughh.IsAvailable = Birdy.IsAvailable = true;
+        // A kennel with no Mousy, entered at Eughh's bridge: Birdy, not saved there, is sent away.
+        Host.RegisterScene("Kennel", () =>
+        {
+            Scenes.Make("Stage", null, Vector3.zero);
+            Scenes.Character<Dropsy>("Dropsy", Scenes.DropsyStart);
+            Scenes.Character<Eughh>("Eughh", Scenes.DropsyStart + new Vector3(-24, 0, 0));
+            Scenes.Character<Birdy>("Birdy", Scenes.DropsyStart + new Vector3(24, 0, 0));
+            Scenes.Make("Room", null, Vector3.zero, typeof(RoomProperties));
+            Scenes.Exit("Kennel Door", "Porch", new Vector3(-140, 60, 0), new Vector2(40, 80),
+                new Vector3(20, -20, 0), new Vector3(-30, -20, 0), true).GetComponent<SceneBridge>().usableBy = Players.Eughh;
+        });
+        Load("Kennel");
+        Assert.True(RunUntilIdle());
+        Assert.Same(Player.Eughh, Player.Current);
+        Assert.False(Player.Birdy.Enabled);
+
+        // A porch exit with only a walk-off point: the party arrives there and stays.
+        Enter("Porch", () =>
+        {
+            Scenes.Make("Porch Exit", null, new Vector3(100, 60, 0), go =>
+            {
+                go.GetComponent<SceneBridge>().toScene = "Kennel";
+                Scenes.Make("WalkOffPoint", go.transform, new Vector3(20, -20, 0));
+            }, typeof(SceneBridge));
+            Scenes.Make("Gate", null, new Vector3(-100, 60, 0), go =>
+            {
+                var gate = go.GetComponent<SceneBridge>();
+                gate.toScene = "Kennel";
+                gate.bridgePoint = "Gate";
+                gate.onEvent = "Open";
+                gate.withAction = "Key";
+            }, typeof(SceneBridge));
+        });
+        Assert.Equal(new Vector3(120, 40, 0), Player.Birdy.transform.position);
+
+        // The gate, with no walk-off point, changes the scene on its event.
+        Clickable.FireEventOn(GameObject.Find("Gate"), "Open", "Key");
+        Assert.True(Host.RunUntil(() => Application.loadedLevelName == "Kennel", 5));
     }
 
     [Fact]
