@@ -31,7 +31,7 @@ public class BehaviourDadSick : MonoBehaviour, IHandleEvents
             {
                 controller.Play("Eat Cake");
             }
-            else if (!Flags.DadSickInside)
+            else if (!Flags.DropsyHasWokenUp)
             {
                 controller.Play("Sleep");
             }

@@ -33,10 +33,10 @@ public class SleepClockWindow : MonoBehaviour, IHandleEvents {
   }
 
   /// <summary>
-  /// inst is dereferenced before its null check, so Show fails if no instance exists.
+  /// Without an instance only the open state is set.
   /// </summary>
   public static void Show (Bed bed) {
-    inst.bed = bed;
+    if (inst != null) inst.bed = bed;
     FileWindow.Close();
     InventoryWindow.Close();
     OptionsWindow.Close();

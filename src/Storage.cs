@@ -270,6 +270,7 @@ public class Storage
         PlatformIO.WriteBinary(filename, imageData);
         UnityEngine.Object.Destroy(shot);
         RenderTexture.active = activeState;
+        UnityEngine.Object.Destroy(rt);
         // Resetting view
         CameraSystem.ScreenshotUnclamp();
     }

@@ -131,10 +131,11 @@ public class TapePlayer : MonoBehaviour, IHandleEvents
 		Inventory.Add(Tape);
 		Tape = string.Empty;
 		Playing = false;
-		// Room music restarts here because Update would otherwise run it on its next transition
-		// too late for this frame.
+		// Room music restarts here, and the local flag is cleared so the Update that follows does
+		// not start it a second time.
 		if (playing)
 		{
+			playing = false;
 			MusicPlayer.PlayRoomTracks();
 		}
 	}

@@ -77,6 +77,7 @@ public class TitleScreen : MonoBehaviour
 				{
 					if (button.name == "Restart")
 					{
+						started = true;
 						PlayIntro();
 					}
 					else if (button.name == "Play")
