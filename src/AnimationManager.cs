@@ -67,7 +67,7 @@ public class AnimationManager : MonoBehaviour
 			// Jerk-walking applies only while the walker is actually walking.
 			controller.JerkWalk = useJerkyWalking && walker != null && walker.State == Walker.States.Walking;
 		}
-		if (!useJerkyWalking && controller != null)
+		if (!useJerkyWalking)
 		{
 			// Without jerky walking, the hold position follows the object every frame, so
 			// LateUpdate would give smooth movement.
