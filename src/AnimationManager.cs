@@ -79,14 +79,14 @@ public class AnimationManager : MonoBehaviour
 		}
 		// Talking means any Dialogue playing on this object, or any spoken Phrase in its children;
 		// thoughts do not count.
-		bool flag = base.gameObject.GetComponents<Dialogue>().Any((Dialogue d) => d.IsPlaying) || base.gameObject.GetComponentsInChildren<Phrase>().Any((Phrase p) => p.IsPlaying && !p.IsThought);
+		bool talking = base.gameObject.GetComponents<Dialogue>().Any((Dialogue d) => d.IsPlaying) || base.gameObject.GetComponentsInChildren<Phrase>().Any((Phrase p) => p.IsPlaying && !p.IsThought);
 		// A custom animation holds until it finishes, and walking clears it. Then the choice runs
 		// walk over talk over idle, preferring the directional variant and falling back to the
 		// plain name.
 		if (string.IsNullOrEmpty(customAnimationName) || controller.state == AnimationController.States.Finished)
 		{
 			customAnimationName = string.Empty;
-			string name = ((walker != null && walker.State == Walker.States.Walking && !string.IsNullOrEmpty(WalkingAnimation)) ? WalkingAnimation : ((flag && !string.IsNullOrEmpty(TalkingAnimation)) ? TalkingAnimation : IdleAnimation));
+			string name = ((walker != null && walker.State == Walker.States.Walking && !string.IsNullOrEmpty(WalkingAnimation)) ? WalkingAnimation : ((talking && !string.IsNullOrEmpty(TalkingAnimation)) ? TalkingAnimation : IdleAnimation));
 			string dname = DirectionalName(name);
 			if (controller.Library.Any((AnimationStrip a) => a.Name == dname))
 			{
@@ -153,19 +153,19 @@ public class AnimationManager : MonoBehaviour
 		// updates the walker mode and the facing.
 		walker.eightDir = animationDirections == DirectionalAnimationType.Octodirectional;
 		controller.flipped = walker.IsFacingLeft && !distinctSides;
-		string text;
+		string directionSuffix;
 		if (animationDirections == DirectionalAnimationType.Octodirectional || animationDirections == DirectionalAnimationType.Axial)
 		{
 			// Without distinctSides, left and right share a "Side" strip that is mirrored through
 			// flipped. In axial mode, diagonals collapse to Left, Right or Down; for example,
 			// UpRight with Axial gives "Walk Right".
-			text = ((walker.direction == Directions.Up) ? "Up" : ((walker.direction == Directions.UpRight) ? (walker.eightDir ? (distinctSides ? "UpRight" : "UpSide") : "Right") : ((walker.direction == Directions.Right) ? (distinctSides ? "Right" : "Side") : ((walker.direction == Directions.DownRight) ? (walker.eightDir ? (distinctSides ? "DownRight" : "DownSide") : "Down") : ((walker.direction == Directions.Down) ? "Down" : ((walker.direction == Directions.UpLeft) ? (walker.eightDir ? (distinctSides ? "UpLeft" : "UpSide") : "Left") : ((walker.direction == Directions.Left) ? (distinctSides ? "Left" : "Side") : ((walker.direction != Directions.DownLeft) ? string.Empty : (walker.eightDir ? (distinctSides ? "DownLeft" : "DownSide") : "Down")))))))));
+			directionSuffix = ((walker.direction == Directions.Up) ? "Up" : ((walker.direction == Directions.UpRight) ? (walker.eightDir ? (distinctSides ? "UpRight" : "UpSide") : "Right") : ((walker.direction == Directions.Right) ? (distinctSides ? "Right" : "Side") : ((walker.direction == Directions.DownRight) ? (walker.eightDir ? (distinctSides ? "DownRight" : "DownSide") : "Down") : ((walker.direction == Directions.Down) ? "Down" : ((walker.direction == Directions.UpLeft) ? (walker.eightDir ? (distinctSides ? "UpLeft" : "UpSide") : "Left") : ((walker.direction == Directions.Left) ? (distinctSides ? "Left" : "Side") : ((walker.direction != Directions.DownLeft) ? string.Empty : (walker.eightDir ? (distinctSides ? "DownLeft" : "DownSide") : "Down")))))))));
 		}
 		else
 		{
-			text = string.Empty;
+			directionSuffix = string.Empty;
 		}
 		// An empty suffix is trimmed away, so Single and Bidirectional modes return the bare name.
-		return (animName + " " + text).Trim();
+		return (animName + " " + directionSuffix).Trim();
 	}
 }

@@ -188,10 +188,10 @@ public class Bed : MonoBehaviour, IHandleEvents
             wakeupSlot = new Vector3(600f, 0f, 0f);
             try
             {
-                var baseScene = FindObjectsOfType<SceneBridge>().FirstOrDefault(b => b.isDefaultEntryPoint);
-                if (baseScene != null)
+                var entryBridge = FindObjectsOfType<SceneBridge>().FirstOrDefault(b => b.isDefaultEntryPoint);
+                if (entryBridge != null)
                 {
-                    wakeupSlot = baseScene.transform.FindChild("WalkOffPoint").position;
+                    wakeupSlot = entryBridge.transform.FindChild("WalkOffPoint").position;
                 }
             }
             catch

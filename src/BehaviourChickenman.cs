@@ -89,9 +89,9 @@ public class BehaviourChickenman : MonoBehaviour, IHandleEvents {
 
     void GetYelledAt() {
         // Fixed walk-off target in the shop scene coordinates.
-        float dropsyShouldBeHereWhilstGettingYelledAt = 144;
-        float thereShouldntBeAnyBreadHere = 22;
-        var endPoint = new Vector3(dropsyShouldBeHereWhilstGettingYelledAt, thereShouldntBeAnyBreadHere);
+        float endPointX = 144;
+        float endPointY = 22;
+        var endPoint = new Vector3(endPointX, endPointY);
         walker.SetDirection(Directions.Left);
         CameraSystem.Follow(transform, true);
         var clerk = GameObject.Find("Costume Shop Clerk");

@@ -20,7 +20,7 @@ public class BehaviourDadShed : MonoBehaviour
         {
             exit.GetComponent<SceneBridge>().ExitHook += () =>
             {
-                GoToBread();
+                GoToBed();
                 // Returning true is taken as the hook having handled the exit.
                 return true;
             };
@@ -34,7 +34,7 @@ public class BehaviourDadShed : MonoBehaviour
         exit.SetActive(timer > 3);
     }
 
-    private void GoToBread()
+    private void GoToBed()
     {
         Flags.DadHasShownShed = true;
         Player.Dropsy.walker.Stop();

@@ -26,9 +26,9 @@ public class BehaviourHydrantBot : MonoBehaviour, IHandleEvents {
 		if (Application.loadedLevelName.ToLower() == "snack cake complex main") {
 			//Don't go into the factory unless we've gone through the corridor with dropsy and gone down. We're too lazy
 			//these days to put this in a BlockPlayerWalk script or somesuch.
-			var dropsy = Player.Dropsy.transform.position;
+			var dropsyPosition = Player.Dropsy.transform.position;
 			//We're gonna walk into the cave after following dropsy for a while.
-			if (dropsy.x > -192f && walker.IsStopped())
+			if (dropsyPosition.x > -192f && walker.IsStopped())
 				walker.WalkTo(-72f, 0f, Directions.None, () => { Destroy(gameObject); });
 		}
 	}

@@ -22,7 +22,7 @@ public class BehaviourPreacherPlayground : MonoBehaviour, IHandleEvents {
 
             if (action == "Shutter Key") {
 
-                CheckBracelet();
+                GiveShutterKey();
 
             } else if (action == "Click" || action == "Hug") {
 
@@ -39,7 +39,7 @@ public class BehaviourPreacherPlayground : MonoBehaviour, IHandleEvents {
         return EventResponse.Unhandled;
     }
 
-    void CheckBracelet() {
+    void GiveShutterKey() {
 
         Director.Enqueue(
 

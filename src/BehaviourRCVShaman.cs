@@ -113,14 +113,14 @@ public class BehaviourRCVShaman : MonoBehaviour, IHandleEvents {
 	}
 
 	void GiveCrank2() {
-		var get1 = Dialogue2.Find("Need The Key?", gameObject);
-		var got2 = Dialogue2.Find("Here's Crank 2", gameObject);
+		var needTheKey = Dialogue2.Find("Need The Key?", gameObject);
+		var heresCrank2 = Dialogue2.Find("Here's Crank 2", gameObject);
 		Director.Enqueue(
-			get1.ScriptPlay(),
+			needTheKey.ScriptPlay(),
 			walker.ScriptWalkTo(new Vector3(32f, -60f, 0f), Directions.None, null),
 			0.2f,
 			walker.ScriptTurnTo(Directions.Left),
-			got2.ScriptPlay(),
+			heresCrank2.ScriptPlay(),
 			Player.Dropsy.walker.ScriptWalkTo(0, -64, Directions.Right),
 			0.5f,
 			ScriptEvent.Do(() => {

@@ -101,7 +101,7 @@ public class Button : MonoBehaviour, IClickable
         }
     }
 
-    public bool HandleClick(string name)
+    public bool HandleClick(string action)
     {
         // When disabled, false is returned and neither the click sound nor any events fire.
         if (Disabled) return false;
@@ -112,9 +112,9 @@ public class Button : MonoBehaviour, IClickable
         {
             var components = targetObject.GetComponents<IHandleEvents>();
 
-            foreach (var component in components)
+            foreach (var handler in components)
             {
-                component.HandleEvent(targetEvent, targetAction);
+                handler.HandleEvent(targetEvent, targetAction);
             }
         }
       

@@ -28,9 +28,9 @@ public class CameraSystem : MonoBehaviour {
 
   private static CameraSystem Instance {
     get {
-      var gameCamera = GameObject.Find("Game Camera");
-      return gameCamera == null ? null : 
-          gameCamera.GetComponent<CameraSystem>();
+      var cameraObject = GameObject.Find("Game Camera");
+      return cameraObject == null ? null : 
+          cameraObject.GetComponent<CameraSystem>();
     }
   }
 

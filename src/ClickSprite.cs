@@ -17,23 +17,23 @@ public class ClickSprite : MonoBehaviour {
 	}
 
 	private void Update() {
-		bool hovered = ForceHover || (Cursor.worldHover == transform || Cursor.uiHover == transform);
-		bool pressed = hovered && (ForcePress || Cursor.ButtonDown);
+		bool isHovered = ForceHover || (Cursor.worldHover == transform || Cursor.uiHover == transform);
+		bool isPressed = isHovered && (ForcePress || Cursor.ButtonDown);
 		
 		// Sounds play only on the frame a state turns on, so holding hover or press does not
 		// replay them.
-		if (hovered && !wasHovered) {
+		if (isHovered && !wasHovered) {
 			if (hoverSound != null) SoundPlayer.PlayClip(hoverSound);
 		}
-		if (pressed && !wasPressed) {
+		if (isPressed && !wasPressed) {
 			if (pressSound != null) SoundPlayer.PlayClip(pressSound);
 		}
 		
-		wasHovered = hovered;
-		wasPressed = pressed;
+		wasHovered = isHovered;
+		wasPressed = isPressed;
 		
 		if (renderer != null) {
-			renderer.sprite = (pressed? this.pressed : (hovered? this.hovered : normal));
+			renderer.sprite = (isPressed? this.pressed : (isHovered? this.hovered : normal));
 		}
 	}
 

@@ -33,7 +33,7 @@ public class CollectItemAnimation : MonoBehaviour
         {
             float rotateSpeed = Time.deltaTime;
             float shakeSpeed = rotateSpeed * 2;
-            float fastShakeSpeed = rotateSpeed * 4;
+            float moveSpeed = rotateSpeed * 4;
             float zoomSpeed = rotateSpeed * 8;
 
             // Exact equality holds only on the first frame after AddItem, because the timer
@@ -61,7 +61,7 @@ public class CollectItemAnimation : MonoBehaviour
 
             if (timer > 5)
             {
-                transform.position = Vector3.Lerp(transform.position, new Vector3(targetIcon.position.x, targetIcon.position.y, transform.position.z), fastShakeSpeed);
+                transform.position = Vector3.Lerp(transform.position, new Vector3(targetIcon.position.x, targetIcon.position.y, transform.position.z), moveSpeed);
 
                 // Shrinks in a straight line from 5 to 11. At 8 the scale is 0.5, and it is
                 // clamped slightly above 0.

@@ -6,14 +6,14 @@ public class ConditionalItem : MonoBehaviour {
 
     private void LateUpdate () {
         Collider2D col = transform.GetComponent<Collider2D>();
-        Clickable click = transform.GetComponent<Clickable>();
+        Clickable clickable = transform.GetComponent<Clickable>();
         // This needs a child named Sprite.
         SpriteRenderer sprite = transform.FindChild("Sprite").GetComponent<SpriteRenderer>();
 
         // Hidden items also lose their click and collider, so they cannot be clicked.
         bool appear = Flags.Get(AppearCondition);
-		if (click != null) {
-			click.Disabled = !appear;
+		if (clickable != null) {
+			clickable.Disabled = !appear;
 		}
 		if (col != null) {
 			col.enabled = appear;

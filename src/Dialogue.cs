@@ -163,25 +163,25 @@ public class Dialogue : MonoBehaviour, IHandleEvents
 			// dialogue point.
 			width += loop.Cel == null ? 0f : (loop.Cel.rect.width == 64f) ? 48f : loop.Cel.rect.width;
 		}
-		Vector3 zero = Vector3.zero;
-		zero.x -= width / 2f;
-		foreach (SpriteLoop loop2 in this.iconSprites)
+		Vector3 rowPosition = Vector3.zero;
+		rowPosition.x -= width / 2f;
+		foreach (SpriteLoop loop in this.iconSprites)
 		{
-			Rect rect = loop2.Cel == null ? new Rect() : loop2.Cel.rect;
-			float num2 = (rect.width == 64f) ? 48f : rect.width;
-			zero.x += num2 * 0.5f;
+			Rect rect = loop.Cel == null ? new Rect() : loop.Cel.rect;
+			float celWidth = (rect.width == 64f) ? 48f : rect.width;
+			rowPosition.x += celWidth * 0.5f;
 			// Half-pixel offset after truncation keeps the sprites aligned to the pixel grid.
-			loop2.transform.localPosition = new Vector3(0.5f + (int)zero.x, 0.5f + (int)(zero.y + (rect.height * 0.5f)), zero.z);
-			zero.x += num2 * 0.5f;
+			loop.transform.localPosition = new Vector3(0.5f + (int)rowPosition.x, 0.5f + (int)(rowPosition.y + (rect.height * 0.5f)), rowPosition.z);
+			rowPosition.x += celWidth * 0.5f;
 		}
 	}
 
 	private void ScaleCels()
 	{
-		float num = Time.deltaTime * 1.5f;
+		float scaleDelta = Time.deltaTime * 1.5f;
 		// The scale ramps from 0 to 1 over about two thirds of a second, up while playing and down
 		// after.
-		this.scaleStep = Util.Clamp(this.scaleStep + (this.IsPlaying ? num : -num), 0f, 1f);
+		this.scaleStep = Util.Clamp(this.scaleStep + (this.IsPlaying ? scaleDelta : -scaleDelta), 0f, 1f);
 		foreach (SpriteLoop loop in this.iconSprites)
 		{
 			loop.transform.localScale = Vector3.one * Util.EaseEnds(this.scaleStep, 1f);

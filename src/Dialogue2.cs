@@ -112,8 +112,8 @@ public class Dialogue2 : MonoBehaviour, IHandleEvents
 
 	public static Dialogue2 Find(string dialogueName, GameObject searchObject)
 	{
-		var somePlay = searchObject.GetComponents<Dialogue2>();
-		foreach (var diag in somePlay)
+		var dialogues = searchObject.GetComponents<Dialogue2>();
+		foreach (var diag in dialogues)
 		{
 			if (diag.name == dialogueName)
 			{

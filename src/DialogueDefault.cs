@@ -25,11 +25,11 @@ public class DialogueDefault : MonoBehaviour {
             return;
         }
 
-		var anotherIsPlaying = gameObject.GetComponents<Dialogue2>();
+		var dialogues = gameObject.GetComponents<Dialogue2>();
 		if (phrase != null)
 		{
 			phrase.IsPlaying = true;
-			foreach (var playing in anotherIsPlaying)
+			foreach (var playing in dialogues)
 			{
 				if (playing.IsPlaying)
 				{

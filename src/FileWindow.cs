@@ -7,7 +7,7 @@ public class FileWindow : MonoBehaviour, IHandleEvents {
   public Sprite[] fileSprites;
   public Sprite[] filePushedSprites;
 
-  private int filenumber = 1;
+  private int fileIndex = 1;
 
   public SpriteRenderer screenshot;
   private GameObject load;
@@ -58,8 +58,8 @@ public class FileWindow : MonoBehaviour, IHandleEvents {
   void Update() {
     transform.localPosition = new Vector3(0, IsOpen ? 0 : -1000, 100);
     for (int i = 0; i < 6; i++) {
-      // filenumber is zero-based, while the File1..File6 events are one-based.
-      fileButtons[i].sprite = filenumber == i ? filePushedSprites[i] : fileSprites[i];
+      // fileIndex is zero-based, while the File1..File6 events are one-based.
+      fileButtons[i].sprite = fileIndex == i ? filePushedSprites[i] : fileSprites[i];
     }
 
     confirmWindow.SetActive(isSaving || isLoading);
@@ -164,23 +164,23 @@ public class FileWindow : MonoBehaviour, IHandleEvents {
     return number == 5 ? "auto" : "game" + (number + 1);
   }
 
-  void SetFile(int i) {
-    filenumber = i - 1;
+  void SetFile(int slot) {
+    fileIndex = slot - 1;
     LoadScreenshot();
   }
 
   void Save() {
-    Storage.SaveState(Filename(filenumber));
+    Storage.SaveState(Filename(fileIndex));
     inst.LoadScreenshot();
     ReadDates();
   }
 
   void Load() {
-    Storage.LoadState(Filename(filenumber));
+    Storage.LoadState(Filename(fileIndex));
   }
 
   void LoadScreenshot() {
-    screenshot.sprite = Storage.LoadScreenshot(Filename(filenumber) + ".png");
+    screenshot.sprite = Storage.LoadScreenshot(Filename(fileIndex) + ".png");
     // The Load button shows only when a screenshot exists for the slot.
     load.SetActive(screenshot.sprite != null);
   }

@@ -8,7 +8,7 @@ public class GameFlagBlocker : MonoBehaviour, IHandleEvents {
 	public string[] allowedEvents, allowedActions;
 	
 	public EventResponse HandleEvent(string type, string action) {
-		bool flag = Flags.Get(gameCondition);
+		bool conditionMet = Flags.Get(gameCondition);
 		// The allow list applies only when not entirely empty; within it, an empty side or "Any"
 		// matches everything.
 		if (allowedActions.Length + allowedEvents.Length > 0) {
@@ -21,7 +21,7 @@ public class GameFlagBlocker : MonoBehaviour, IHandleEvents {
 		if (blockedEvents.Length == 0 || (blockedEvents.Any(e => e == type) && (blockedActions.Length == 0 || blockedActions.Any(a => a == action)))) {
 			// Blocks when the flag differs from blockIfConditionNotMet: true with the flag off
 			// blocks, and false with the flag on blocks.
-			return blockIfConditionNotMet != flag ? EventResponse.Blocked : EventResponse.Unhandled;
+			return blockIfConditionNotMet != conditionMet ? EventResponse.Blocked : EventResponse.Unhandled;
 		}
 		return EventResponse.Unhandled;
 	}

@@ -33,21 +33,21 @@ public class GameFlagEnableLink : MonoBehaviour {
 
             // True when the object should show: the flag is on, or the flag is off and
             // enabledIfFlagIsOff is set.
-            bool shouldHaveFlag = enabledIfFlagIsOff ? !hasFlag : hasFlag;
+            bool shouldShow = enabledIfFlagIsOff ? !hasFlag : hasFlag;
 
             if (target != null && shouldDisable) {
-                target.SetActive(shouldHaveFlag);
+                target.SetActive(shouldShow);
             }
 
             if (shouldHide) {
                 // Hiding covers a Renderer on target itself and the separate SpriteRenderer, each
                 // only if present.
                 if (target.GetComponent<Renderer>() != null) {
-                    target.GetComponent<Renderer>().enabled = shouldHaveFlag;
+                    target.GetComponent<Renderer>().enabled = shouldShow;
                 }
 
                 if (renderer != null) {
-                    renderer.enabled = shouldHaveFlag;
+                    renderer.enabled = shouldShow;
                 }
             }
         }

@@ -9,10 +9,10 @@ public class GameFlagPlayAnimation : MonoBehaviour {
 	
 	private void Update() {
 		bool hasFlag = Flags.Get(flagName);
-		bool shouldHaveFlag = playIfFlagIsOff ? !hasFlag : hasFlag;
+		bool shouldPlay = playIfFlagIsOff ? !hasFlag : hasFlag;
 		// Plays at most once per component: started latches on the first frame the flag matches
 		// and is never reset.
-		if (target != null && !started && shouldHaveFlag) {
+		if (target != null && !started && shouldPlay) {
 			started = true;
 			AnimationManager manager = target.GetComponent<AnimationManager>();
 			AnimationController controller = target.GetComponent<AnimationController>();

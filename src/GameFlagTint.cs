@@ -38,8 +38,8 @@ public class GameFlagTint : MonoBehaviour
                     {
                         // DayNightTint is switched off, not only overridden, and is never switched
                         // back on here.
-                        DayNightTint dntint = GetComponent<DayNightTint>();
-                        if(dntint != null) dntint.enabled = false;
+                        DayNightTint dayNightTint = GetComponent<DayNightTint>();
+                        if(dayNightTint != null) dayNightTint.enabled = false;
                         spriteRenderer.color = color;
                     }
                 }

@@ -24,8 +24,8 @@ public class InventoryItem : MonoBehaviour, IClickable {
     }
   }
 
-  public bool HandleClick(string name) {
-    if (name == "Click") {
+  public bool HandleClick(string action) {
+    if (action == "Click") {
       // The item's GameObject name becomes the cursor action, and that name is what targets
       // receive.
       Cursor.CursorAction = gameObject.name;

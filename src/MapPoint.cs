@@ -264,7 +264,7 @@ public class MapPoint : MonoBehaviour, IClickable {
   /// Returns whether the click counts as handled. A node that is enabled but blocked by noUsingCar
   /// still reports true without travelling.
   /// </summary>
-  public bool HandleClick (string name) {
+  public bool HandleClick (string action) {
     if (IgnoreNextClick) {
       return false;
     }
@@ -287,14 +287,14 @@ public class MapPoint : MonoBehaviour, IClickable {
   /// Strings.ClownCarScene, then fade in. It waits for a left click or 30 seconds, then fades out,
   /// loads the destination and fades back in.
   /// </summary>
-  private void DriveToScene (string name) {
+  private void DriveToScene (string sceneName) {
     // Captured by the Repeat lambda. It counts elapsed seconds from the time the wait step starts.
     double time = 0.0d;
     Director.Enqueue(
                      ScreenFader.ScriptFadeOut(),
                      1, ScriptEvent.Do(() => {
       SceneBridge.BridgePointToUse = "Car";
-      Strings.ClownCarScene = name;
+      Strings.ClownCarScene = sceneName;
       LoadScene("Car Trip");
     }),
     0.5,
@@ -308,7 +308,7 @@ public class MapPoint : MonoBehaviour, IClickable {
       
       ScreenFader.ScriptFadeOut(),
       1, ScriptEvent.Do(() => {
-      LoadScene(name);
+      LoadScene(sceneName);
       // Dropsy is re-enabled only after the destination scene loads, so he can't be walked around
       // during the car trip.
       Player.Dropsy.Enabled = true; // Turn Dropsy back on after loading next scene
@@ -325,10 +325,10 @@ public class MapPoint : MonoBehaviour, IClickable {
   /// Unused assets are released and a GC runs before each switch. Player.Current is cleared because
   /// the player object belongs to the scene being left.
   /// </summary>
-  private void LoadScene (string name) {
+  private void LoadScene (string sceneName) {
     Resources.UnloadUnusedAssets();
     System.GC.Collect(1);
     Player.Current = null;
-    Application.LoadLevel(name);
+    Application.LoadLevel(sceneName);
   }
 }

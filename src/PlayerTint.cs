@@ -41,16 +41,16 @@ public class PlayerTint : MonoBehaviour
             tint = morningColor;
         }
         // Both arrays must be set, even if empty, or the loops throw.
-        foreach(string i in FlagsMustBeOn)
+        foreach(string flag in FlagsMustBeOn)
         {
-            if(!Flags.Get(i))
+            if(!Flags.Get(flag))
             {
                 return;
             }
         }
-        foreach(string i in FlagsMustBeOff)
+        foreach(string flag in FlagsMustBeOff)
         {
-            if(Flags.Get(i))
+            if(Flags.Get(flag))
             {
                 return;
             }

@@ -34,29 +34,28 @@ public class Settings
         var res = Screen.currentResolution;
         // Small targets about a third of the desktop width and Medium about two thirds, in whole
         // multiples of 320x180.
-        int window = res.width / 3;
-        int half = window;
-        int full = window * 2;
-        int medium = 1;
-        int big = 1;
+        int smallWidth = res.width / 3;
+        int mediumWidth = smallWidth * 2;
+        int smallScale = 1;
+        int mediumScale = 1;
         // Keeps the largest multiple that fits; for a 1920-wide display, 640 fits a third (scale
         // 2) and 1280 fits two thirds (scale 4).
         for (int i = 1; i < 40; i++)
         {
-            int size320 = i * 320;
-            if (size320 <= half)
-                medium = i;
-            if (size320 <= full)
-                big = i;
+            int width = i * 320;
+            if (width <= smallWidth)
+                smallScale = i;
+            if (width <= mediumWidth)
+                mediumScale = i;
         }
         // On 1280-wide displays both sizes are fixed by hand, because a third of 1280 only fits
         // scale 1.
         if (res.width == 1280)
         {
-            medium = 2;
-            big = 3;
+            smallScale = 2;
+            mediumScale = 3;
         }
-        int scale = size == ScreenSizes.Medium ? big : medium;
+        int scale = size == ScreenSizes.Medium ? mediumScale : smallScale;
         int w = size == ScreenSizes.Full ? res.width : 320 * scale;
         int h = size == ScreenSizes.Full ? res.height : 180 * scale;
         // Changing the size mode waits a couple of frames after the fullscreen switch, on

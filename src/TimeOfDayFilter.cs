@@ -15,8 +15,8 @@ public class TimeOfDayFilter : MonoBehaviour {
     private void Start() {
 		// With neither field set, the whole object is deactivated.
 		if (toDisable == null && toHide == null) { toDisable = gameObject; }
-        TimeOfDay w = Clock.CurrentTime;
-        if (w == TimeOfDay.Dawn && !hereDuringDawn || w == TimeOfDay.Day && !hereDuringDay || w == TimeOfDay.Dusk && !hereDuringDusk || w == TimeOfDay.Night && !hereDuringNight) {
+        TimeOfDay now = Clock.CurrentTime;
+        if (now == TimeOfDay.Dawn && !hereDuringDawn || now == TimeOfDay.Day && !hereDuringDay || now == TimeOfDay.Dusk && !hereDuringDusk || now == TimeOfDay.Night && !hereDuringNight) {
             // part of room, but not up at this time of day
 			if (toDisable != null) {
 	            toDisable.SetActive(false);

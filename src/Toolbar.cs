@@ -80,8 +80,8 @@ public class Toolbar : MonoBehaviour, IClickable, IHandleEvents {
     }
 
     // The toolbar opens when the cursor is above the 5076 line in UI space.
-    bool isOpen = !Cursor.MousedOut && Cursor.uiPosition.y > 5076;
-    open = isOpen && !Director.BlockControl && !WorldMap.IsOpen;
+    bool hovered = !Cursor.MousedOut && Cursor.uiPosition.y > 5076;
+    open = hovered && !Director.BlockControl && !WorldMap.IsOpen;
     // Priority is hidden for the inventory or options window, then open for ForceOpen or a flash,
     // then hidden while control is blocked, then open or closed by hover.
     float destY = (InventoryWindow.IsOpen || OptionsWindow.IsOpen ? HIDDEN_Y : (ForceOpen || openTime > 0 ? OPEN_Y : (Director.BlockControl ? HIDDEN_Y : (!open ? CLOSED_Y : OPEN_Y))));

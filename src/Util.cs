@@ -194,10 +194,10 @@ public class Util {
 
     static public float AngleDistance(float from, float to)
     {
-        var an = Mathf.DeltaAngle(from, to);
+        var delta = Mathf.DeltaAngle(from, to);
 
         // Absolute shortest angle between two headings, 0 to 180; 350 to 10 gives 20.
-        return an < 0 ? an * -1 : an;
+        return delta < 0 ? delta * -1 : delta;
     }
 
     static public string StringFromVector2(Vector2 input)
