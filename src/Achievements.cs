@@ -205,8 +205,7 @@ public class Achievements
 	/// </summary>
 	public static void CheckClownographer()
 	{
-		string[] achievementPoints = MapPoint.AchievementPoints;
-		foreach (string flag in achievementPoints)
+		foreach (string flag in MapPoint.AchievementPoints)
 		{
 			if (!Flags.Get(flag))
 			{

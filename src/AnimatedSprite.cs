@@ -21,7 +21,7 @@ public class AnimatedSprite : MonoBehaviour
 
 	private float timer;
 
-	private float FrameDuration => 1f / (float)framesPerSecond;
+	private float FrameDuration => 1f / framesPerSecond;
 
 	public Sprite CurrentCel
 	{

@@ -110,10 +110,10 @@ public class AnimationController : MonoBehaviour
 	private void LateUpdate()
 	{
 		Vector3 localScale = base.transform.localScale;
-		float num = Math.Abs(localScale.x);
+		float scaleX = Math.Abs(localScale.x);
 		// Flipping keeps the magnitude of the x scale and only sets its sign, so the scale set on
 		// the object is preserved.
-		base.transform.localScale = new Vector3(flipped ? (0f - num) : num, localScale.y, localScale.z);
+		base.transform.localScale = new Vector3(flipped ? -scaleX : scaleX, localScale.y, localScale.z);
 		base.transform.eulerAngles = Vector3.zero;
 		base.transform.GetComponent<Renderer>().material.color = Tint;
 		if (JerkWalk)
@@ -121,8 +121,8 @@ public class AnimationController : MonoBehaviour
 			// While jerk-walking, the sprite is drawn at HoldPosition, which only updates on frame
 			// changes, rounded to whole units. The body therefore moves in steps in time with the
 			// cels instead of sliding smoothly.
-			Vector3 vector = HoldPosition + local;
-			base.transform.position = new Vector3(Mathf.Round(vector.x), Mathf.Round(vector.y), vector.z);
+			Vector3 heldPosition = HoldPosition + local;
+			base.transform.position = new Vector3(Mathf.Round(heldPosition.x), Mathf.Round(heldPosition.y), heldPosition.z);
 			wasjerk = true;
 		}
 		else if (wasjerk)
@@ -177,8 +177,7 @@ public class AnimationController : MonoBehaviour
 
 	public AnimationStrip Get(string name)
 	{
-		AnimationStrip[] library = Library;
-		foreach (AnimationStrip animationStrip in library)
+		foreach (AnimationStrip animationStrip in Library)
 		{
 			if (animationStrip.Name == name)
 			{

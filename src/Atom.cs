@@ -322,8 +322,7 @@ public class Atom {
 
       if (balance == 0) {
         // i is one past the matching ']', so this length leaves out both brackets.
-        var substring = text.Substring(firstOpen + 1, i - (firstOpen + 2));
-        return substring;
+        return text.Substring(firstOpen + 1, i - (firstOpen + 2));
       }
     }
 

@@ -100,7 +100,7 @@ public class BehaviourThemeParkGuard : MonoBehaviour, IHandleEvents
         player.walker.TurnTo(Directions.Right);
         manager.TalkingAnimation = "Talk";
         Director.Enqueue(
-            ScriptEvent.Do(new System.Action<string>(Player.Dropsy.GiveItem), "ID Card").Until(Player.Dropsy.manager.NotPlayingCustom),
+            ScriptEvent.Do(Player.Dropsy.GiveItem, "ID Card").Until(Player.Dropsy.manager.NotPlayingCustom),
             0.5f,
             ScriptEvent.Do(() =>
             {

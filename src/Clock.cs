@@ -25,9 +25,9 @@ public class Clock : MonoBehaviour
                 return TimeOverride;
             }
 
-            // The hour is always 0 to 23 here, so the 24 case and None can only come from a
-            // negative TotalHours, where % keeps the sign.
-            var t = HourOfDay == 0 ? TimeOfDay.Night :
+            // The hour is 0 to 23 while TotalHours is not negative, so the 24 case never
+            // matches, and None can only come from a negative TotalHours, where % keeps the sign.
+            return HourOfDay == 0 ? TimeOfDay.Night :
                     HourOfDay == 1 ? TimeOfDay.Night :
                     HourOfDay == 2 ? TimeOfDay.Night :
                     HourOfDay == 3 ? TimeOfDay.Night :
@@ -52,7 +52,6 @@ public class Clock : MonoBehaviour
                     HourOfDay == 22 ? TimeOfDay.Night :
                     HourOfDay == 23 ? TimeOfDay.Night :
                     HourOfDay == 24 ? TimeOfDay.Night : TimeOfDay.None;
-            return t;
         }
     }
 

@@ -100,9 +100,9 @@ public class Cursor : MonoBehaviour {
     }
 
     // Screen pixels are scaled to a fixed 180-unit-high view. At a 1080-pixel-high screen,
-    // inputRatio is 1/6 and widthRatio is 6.
+    // inputRatio is 1/6 and pixelsPerUnit is 6.
     var inputRatio = 180f/Screen.height;
-    var widthRatio = (float)Screen.height/180f;
+    var pixelsPerUnit = Screen.height/180f;
 
 
     mousePos = Input.mousePosition*inputRatio;
@@ -113,8 +113,8 @@ public class Cursor : MonoBehaviour {
 
     // Moves the origin from the screen's bottom-left to its centre. On a 1920x1080 screen that
     // subtracts 160 from x and 90 from y.
-    x1 -= Screen.width/widthRatio/2;
-    y1 -= Screen.height/widthRatio/2;
+    x1 -= Screen.width/pixelsPerUnit/2;
+    y1 -= Screen.height/pixelsPerUnit/2;
 
 
     mousePos = new Vector2(x1, y1);
@@ -184,10 +184,10 @@ public class Cursor : MonoBehaviour {
     if (TouchMode)
       JustReleased = JustClicked;
 
-    IClickable clcbl = (Hover == null) ? null : Hover.GetComponent(typeof(IClickable)) as IClickable;
+    IClickable clickable = (Hover == null) ? null : Hover.GetComponent(typeof(IClickable)) as IClickable;
     // Targets that ask for OnMouseDown fire on press. Everything else fires on release, and so
     // does empty space.
-    if ((clcbl != null && clcbl.OnMouseDown) ? JustClicked : JustReleased)
+    if ((clickable != null && clickable.OnMouseDown) ? JustClicked : JustReleased)
       Click();
 
     //Right click to cancel action
@@ -265,16 +265,16 @@ public class Cursor : MonoBehaviour {
     CursorHovers hover = CursorHovers.Cross;
     bool overrideCursor = false;
 
-    Transform clickedObject = uiHover ?? worldHover;
+    Transform hoveredObject = uiHover ?? worldHover;
     IClickable clickable = null;
 
-    if (clickedObject != null) {
-      clickable = clickedObject.GetComponent(typeof(IClickable)) as IClickable;
+    if (hoveredObject != null) {
+      clickable = hoveredObject.GetComponent(typeof(IClickable)) as IClickable;
 
       // Confirms the function of hotspots (which do nothing to disabled).
       if (clickable != null && clickable.Disabled) {
         clickable = null;
-        clickedObject = null;
+        hoveredObject = null;
       }
 
       if (clickable != null && !clickable.Disabled) {

@@ -130,7 +130,7 @@ public class CutsceneArriveJunkyard : MonoBehaviour
                 Player.Eughh.transform.position = motorcycle.transform.position + new Vector3(75, -5, 0);
                 Player.Eughh.Enabled = true;
 
-                CameraSystem.panSpeed = 3f;
+                CameraSystem.panSpeed = CameraSystem.DefaultPanSpeed;
                 CameraSystem.Follow(Player.Dropsy.transform, false);
             }),
             Player.Dropsy.walker.ScriptWalkTo(motorcycle.transform.position + new Vector3(-180, -20, 0), Directions.Left, null),

@@ -21,7 +21,6 @@ public class CutsceneBigtopSquirrel : MonoBehaviour
             // Throws if the squirrel object is missing from the scene.
             var squirrel = GameObject.Find("Philosophy Squirrel");
             var squirrelWalker = squirrel.GetComponent<Walker>();
-            var squirrelManager = squirrel.GetComponentInChildren<AnimationController>();
 
             squirrel.transform.position = new Vector3(340, -7f, 0f);
 

@@ -96,7 +96,7 @@ public class SceneBridge : MonoBehaviour, IHandleEvents
 				if (walkoff == null)
 					ChangeToTargetScene();
 				else
-					Player.Current.walker.WalkTo(walkoff.transform.position, Directions.None, new System.Action(ChangeToTargetScene));
+					Player.Current.walker.WalkTo(walkoff.transform.position, Directions.None, ChangeToTargetScene);
 			}
 		}
 		else if (!Director.BlockControl && type == "Click" && walkoff != null)
@@ -112,7 +112,7 @@ public class SceneBridge : MonoBehaviour, IHandleEvents
 				Storage.Autosave();
 			}
 
-			Player.Current.walker.WalkTo(walkoff.transform.position, Directions.None, new System.Action(ChangeToTargetScene));
+			Player.Current.walker.WalkTo(walkoff.transform.position, Directions.None, ChangeToTargetScene);
 			return EventResponse.Handled;
 		}
 		else if (!Director.BlockControl && type == "Arrive")
@@ -134,7 +134,7 @@ public class SceneBridge : MonoBehaviour, IHandleEvents
 			}
 			else
 			{
-				Player.Current.walker.WalkTo(walkoff.transform.position, Directions.None, new System.Action(ChangeToTargetScene));
+				Player.Current.walker.WalkTo(walkoff.transform.position, Directions.None, ChangeToTargetScene);
 			}
 			return EventResponse.Handled;
 		}

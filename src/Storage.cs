@@ -93,7 +93,7 @@ public class Storage
         // Falls back to the "Fullscreen" key if "Screensize" is absent; any value other than Small
         // or Medium is treated as Full.
         Atom screensize = a["Screensize"] ?? a["Fullscreen"];
-        Settings.SetScreen((Settings.ScreenSizes)((string)screensize == "Small" ? 0 : (string)screensize == "Medium" ? 1 : 2));
+        Settings.SetScreen((string)screensize == "Small" ? Settings.ScreenSizes.Small : (string)screensize == "Medium" ? Settings.ScreenSizes.Medium : Settings.ScreenSizes.Full);
     }
 
     public static void SaveSettings()

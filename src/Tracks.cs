@@ -46,8 +46,7 @@ public class Tracks : MonoBehaviour
             // inspector.
             if(tapes.Length > 0)
             {
-                var tracks = tapes;
-                var chosenTrack = Util.Random(tracks);
+                var chosenTrack = Util.Random(tapes);
 
                 Music = new AudioClip[1]{ Resources.Load("Audio/Music/Cassettes/" + chosenTrack, typeof(AudioClip)) as AudioClip };
             }

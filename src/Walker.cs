@@ -83,7 +83,7 @@ public class Walker : MonoBehaviour
         // of 5 that is 3 up or down, 4 on diagonals and 5 sideways.
         navAgent.maxSpeed = direction == Directions.Up || direction == Directions.Down ? currentMaxSpeed * .6f :
                             direction == Directions.UpLeft || direction == Directions.UpRight || direction == Directions.DownLeft || direction == Directions.DownRight ? 
-                                navAgent.maxSpeed = currentMaxSpeed * .8f : currentMaxSpeed;
+                                currentMaxSpeed * .8f : currentMaxSpeed;
     }
 
     void RotateTowards(float angle, float speed)
@@ -114,9 +114,9 @@ public class Walker : MonoBehaviour
         { 
             // The field is cleared before the call, so a callback that assigns a new arrival
             // action is not wiped out afterwards.
-            Action temp = arrived;
+            Action callback = arrived;
             arrived = null;
-            if (temp != null) temp();
+            if (callback != null) callback();
         }
 
         if (state == States.Stopped)
